@@ -120,7 +120,7 @@ public class GlobalData : csSingleton<GlobalData>
 
         // ResultInfo
         m_resultPoint = player.Points;
-        m_resultScore = player.Score;
+        m_resultScore = (long)player.Score;
         m_resultMeteorKill = player.MeteorKill;
 
         long scoreDiff = m_resultScore - player.StartScore;
@@ -167,6 +167,7 @@ public class GlobalData : csSingleton<GlobalData>
 
     void SendLeaderBoard_Normal()
     {
+        csSingleton<GooglePlaySystem>.inst().SubmitScoreById(GameDefine.LeaderBoard_HighScore, PlayerData.inst().m_bestScore);
     }
 
     //옵션 세이브 로드

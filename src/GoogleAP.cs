@@ -172,7 +172,7 @@ public class GoogleAP : csSingleton<GoogleAP>
         if ( purchase.state == GooglePurchaseState.PURCHASED )
         {
             //한번 보낸 구매
-            if (m_PurchaseList.IsValidToken(purchase.token))
+            if (!m_PurchaseList.IsValidToken(purchase.token))
             {
                 return;
             }

@@ -157,7 +157,7 @@ public class LangManager : MonoBehaviour
         enabled = false;
 
 		//====================
-	    NationCode = eLANGCODE.EN;
+	    NationCode = (eLANGCODE)PlayerPrefs.GetInt("lang", (int)eLANGCODE.EN);
         loadString();
 
 		//=====

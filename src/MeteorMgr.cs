@@ -103,7 +103,7 @@ public class MeteorMgr : MonoBehaviour {
         if(m_isCollisionLayer)
         {
             if(_inst != null)
-                Logger.Log("Meteor Mgr duplicated!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!", LOG_TYPE.ERROR);
+                Logger.Log("Meteor Mgr duplicated!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!", Logger.Level.ERROR);
             
             _inst = this;
         }
@@ -295,7 +295,7 @@ public class MeteorMgr : MonoBehaviour {
 
         if(rand_count > range_count)
         {
-            Logger.Log("MM range overflow: " + rand_count, LOG_TYPE.ERROR);
+            Logger.Log("MM range overflow: " + rand_count, Logger.Level.ERROR);
             rand_count = range_count;
         }
 

@@ -48,6 +48,7 @@ public class PanelScore : MonoBehaviour {
 
 	void Start(){
 		SetPointText(0);
+		StartCoroutine(crPlayTime());
 
 		m_txtChallenge.text = "HARD";
 

@@ -185,6 +185,7 @@ public class Player : csState<Player.eState>
         m_poolBullet.CloneObjects(3);
 
         ResetPlayer();
+        InScreen();
 
         // While the tutorial is pending, steering is zeroed and the ship gets a very long
         // invincibility without the colour change.
@@ -725,10 +726,10 @@ public class Player : csState<Player.eState>
             if (csSingleton<GlobalData>.inst().m_isDoublePoint)
             {
                 // Doubling is applied before the points are stored. Upgrade and total points
-                // persist only in Try mode.
+                // persist only in Normal mode.
                 _addpoint *= 2;
             }
-            if (csSingleton<GlobalData>.inst().GameMode == eGameMode.Try)
+            if (csSingleton<GlobalData>.inst().GameMode == eGameMode.Normal)
             {
                 PlayerData.inst().m_upgradePoint += _addpoint;
                 PlayerData.inst().m_totalPoints += _addpoint;
@@ -1001,7 +1002,7 @@ public class Player : csState<Player.eState>
 
                         switch (csSingleton<GlobalData>.inst().GameMode)
                         {
-                            case eGameMode.Try:
+                            case eGameMode.Normal:
                                 if (score > PlayerData.inst().m_bestScore)
                                 {
                                     PanelScore.inst().SetBestScoreText(score);

@@ -150,7 +150,7 @@ public class PlayerData
     void SetShip_1(PlayerShipData _sd)
     {
         _sd.refShipInfo = ShipInfoMgr.inst().GetShipInfo(1);
-        _sd.m_isUsable = true;
+        _sd.m_isUsable = false;
         _sd.m_horzAccelPoint = 0;
         _sd.m_horzSpeedPoint = 0;
         _sd.m_hpPoint = 0;
@@ -159,7 +159,7 @@ public class PlayerData
     void SetShip_2(PlayerShipData _sd)
     {
         _sd.refShipInfo = ShipInfoMgr.inst().GetShipInfo(2);
-        _sd.m_isUsable = true;
+        _sd.m_isUsable = false;
         _sd.m_horzAccelPoint = 0;
         _sd.m_horzSpeedPoint = 0;
         _sd.m_hpPoint = 0;

@@ -81,8 +81,11 @@ public class PopupContinue : MonoBehaviour
 
     public void ShowPage()
     {
-        // Showing the page ends the run straight away without offering a continue.
-        OnBtnNo();
+        // The scene waits in AskContinue while the house ad's game is looked up; the result shows
+        // the page.
+        SceneGame.inst().SetState(eSceneState.AskContinue);
+        AndroidNativeUtility.OnPackageCheckResult += OnPackageCheckResult;
+        AndroidNativeUtility.Instance.CheckIsPackageInstalled(PopupHouseAd.m_storePackage);
     }
 
     private void OnPackageCheckResult(AN_PackageCheckResult res)

@@ -22,6 +22,8 @@ public class PopupHouseAd : MonoBehaviour
     
     private const string            m_houseadFirstKey = "dodge_haf";
 
+    public const string             m_storePackage = "com.zensalio.medaldozer";
+
     #endregion
     
     private RectTransform           m_rt;
@@ -103,7 +105,7 @@ public class PopupHouseAd : MonoBehaviour
     /// </summary>
     public void OnBtnHouseAd()
     {
-        var url = "market://details?id=com.zensalio.medaldozer"; //store link
+        var url = "market://details?id=" + m_storePackage; //store link
         Application.OpenURL(url);
         
         SmartPlayerPrefs.SetInt(m_houseadClickKey, 1);

@@ -62,5 +62,7 @@ public class PopupPause : MonoBehaviour
     }
     public void ShowPage()
     {
+        SceneGame.inst().SetState(eSceneState.Pause);
+        ActivePage();
     }
 }

@@ -56,6 +56,6 @@ public class PopupStore : MonoBehaviour {
 
     public void ShowPage()
     {
-
+        ActivePage();
     }
 }

@@ -52,6 +52,7 @@ public class SceneLobby : MonoBehaviour
     void Start()
     {
         BackKeyScript.GetManager().SetBack(gameObject, true);
+        StartCoroutine(crCheckDoublePoints());
         System.GC.Collect();
     }
 

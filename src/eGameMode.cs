@@ -1,0 +1,5 @@
+public enum eGameMode
+{
+    Normal = 0,
+    Hard,
+}

@@ -1,0 +1,5 @@
+public enum eOptionsOnOff
+{
+    Off = 0,
+    On = 1,
+}

@@ -1,0 +1,6 @@
+public enum ePopType
+{
+    None = 0,
+    Verify,
+    QuestionQuit,
+}

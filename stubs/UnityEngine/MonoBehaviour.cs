@@ -1,0 +1,262 @@
+// Stand-in for the Unity engine (UnityEngine): MonoBehaviour with coroutines and Invoke, yield instructions, attributes.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class MonoBehaviour : Behaviour
+    {
+        internal bool m_awoken;
+        internal bool m_enableCalled;
+        internal bool m_started;
+        internal bool m_startQueued;
+
+        internal override void Sync() { EngineHost.SyncBehaviour(this); }
+
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            if (routine == null)
+            {
+                throw new NullReferenceException("routine is null");
+            }
+            if (m_gameObject == null || !m_gameObject.activeInHierarchy || m_destroyed)
+            {
+                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                return null;
+            }
+            Coroutine co = new Coroutine(this, routine);
+            EngineHost.s_coroutines.Add(co);
+            co.Step();
+            return co;
+        }
+
+        public void StopCoroutine(IEnumerator routine)
+        {
+            foreach (Coroutine co in EngineHost.s_coroutines.ToArray())
+            {
+                if (co.m_owner == this && co.m_routine == routine)
+                {
+                    co.Stop();
+                }
+            }
+        }
+
+        public void StopCoroutine(Coroutine routine)
+        {
+            if (routine != null && routine.m_owner == this)
+            {
+                routine.Stop();
+            }
+        }
+
+        public void StopAllCoroutines()
+        {
+            foreach (Coroutine co in EngineHost.s_coroutines.ToArray())
+            {
+                if (co.m_owner == this)
+                {
+                    co.Stop();
+                }
+            }
+        }
+
+        // Invoke timers run on scaled time.
+        public void Invoke(string methodName, float time)
+        {
+            EngineHost.s_invokes.Add(new EngineHost.InvokeTimer { owner = this, method = methodName, due = Time.s_time + time, repeat = -1f });
+        }
+
+        public void InvokeRepeating(string methodName, float time, float repeatRate)
+        {
+            EngineHost.s_invokes.Add(new EngineHost.InvokeTimer { owner = this, method = methodName, due = Time.s_time + time, repeat = repeatRate });
+        }
+
+        public void CancelInvoke()
+        {
+            EngineHost.s_invokes.RemoveAll(i => i.owner == this);
+        }
+
+        public void CancelInvoke(string methodName)
+        {
+            EngineHost.s_invokes.RemoveAll(i => i.owner == this && i.method == methodName);
+        }
+
+        public bool IsInvoking()
+        {
+            return EngineHost.s_invokes.Exists(i => i.owner == this);
+        }
+
+        public bool IsInvoking(string methodName)
+        {
+            return EngineHost.s_invokes.Exists(i => i.owner == this && i.method == methodName);
+        }
+    }
+
+    public class YieldInstruction
+    {
+    }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal float m_Seconds;
+
+        public WaitForSeconds(float seconds) { m_Seconds = seconds; }
+    }
+
+    public sealed class WaitForEndOfFrame : YieldInstruction
+    {
+    }
+
+    public class AsyncOperation : YieldInstruction
+    {
+        public bool isDone { get; internal set; }
+        public float progress { get { return isDone ? 1f : 0f; } }
+        public bool allowSceneActivation { get; set; } = true;
+        public int priority { get; set; }
+    }
+
+    // A running coroutine. The wait state (frame, deadline) is kept here, so one WaitForSeconds
+    // instance may be yielded many times.
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal MonoBehaviour m_owner;
+        internal IEnumerator m_routine;
+        internal bool m_done;
+
+        int m_waitFrame;
+        double m_deadline = double.NegativeInfinity;
+        Coroutine m_child;
+        AsyncOperation m_op;
+
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
+        {
+            m_owner = owner;
+            m_routine = routine;
+        }
+
+        internal void Stop()
+        {
+            m_done = true;
+            EngineHost.s_coroutines.Remove(this);
+        }
+
+        internal bool Ready
+        {
+            get
+            {
+                if (Time.frameCount <= m_waitFrame)
+                {
+                    return false;
+                }
+                if (m_child != null && !m_child.m_done)
+                {
+                    return false;
+                }
+                if (m_op != null && !m_op.isDone)
+                {
+                    return false;
+                }
+                return Time.s_time + 1e-6 >= m_deadline;
+            }
+        }
+
+        // Runs the routine up to its next yield.
+        internal void Step()
+        {
+            bool more;
+            EngineHost.s_callDepth++;
+            try
+            {
+                more = m_routine.MoveNext();
+            }
+            catch (Exception e)
+            {
+                EngineHost.Report(e);
+                more = false;
+            }
+            finally
+            {
+                EngineHost.EndCall();
+            }
+            if (!more || m_done)
+            {
+                Stop();
+                return;
+            }
+            object y = m_routine.Current;
+            m_waitFrame = Time.frameCount;
+            m_deadline = double.NegativeInfinity;
+            m_child = null;
+            m_op = null;
+            if (y is WaitForSeconds w)
+            {
+                m_deadline = Time.s_time + w.m_Seconds;
+            }
+            else if (y is Coroutine c)
+            {
+                m_child = c;
+            }
+            else if (y is IEnumerator e)
+            {
+                m_child = m_owner.StartCoroutine(e);
+            }
+            else if (y is AsyncOperation op)
+            {
+                m_op = op;
+            }
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class SerializeField : Attribute
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class HideInInspector : Attribute
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+    public class HeaderAttribute : Attribute
+    {
+        public readonly string header;
+
+        public HeaderAttribute(string header) { this.header = header; }
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public class TooltipAttribute : Attribute
+    {
+        public readonly string tooltip;
+
+        public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class RangeAttribute : Attribute
+    {
+        public readonly float min;
+        public readonly float max;
+
+        public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+    }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class RequireComponent : Attribute
+    {
+        public Type m_Type0;
+        public Type m_Type1;
+        public Type m_Type2;
+
+        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
+        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
+        {
+            m_Type0 = requiredComponent;
+            m_Type1 = requiredComponent2;
+            m_Type2 = requiredComponent3;
+        }
+    }
+}

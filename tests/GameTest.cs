@@ -1,0 +1,83 @@
+// Base of the tests: each test starts the example host with its own PlayerPrefs file, drives it
+// with the example's commands and reads the game's log.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Example;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    public abstract class GameTest : IDisposable
+    {
+        protected readonly List<string> Log = new List<string>();
+        readonly string m_prefs = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N") + ".prefs");
+
+        protected GameTest()
+        {
+            Debug.LogWritten += Log.Add;
+        }
+
+        public void Dispose()
+        {
+            Debug.LogWritten -= Log.Add;
+            File.Delete(m_prefs);
+            Assert.Empty(EngineHost.Exceptions);
+        }
+
+        // Starts the game at the login scene; a second call is a restart on the same saved data.
+        protected void Start()
+        {
+            Host.Start(m_prefs);
+        }
+
+        protected string Run(params string[] commands)
+        {
+            string output = "";
+            foreach (string command in commands)
+                output += Host.Execute(command);
+            return output;
+        }
+
+        // Rests the gaze on a button or toggle until it clicks, then looks away.
+        protected void Click(string name)
+        {
+            Assert.Equal("", Run("gaze " + name, "wait 1", "gaze"));
+        }
+
+        protected static string Scene { get { return Application.loadedLevelName; } }
+
+        protected static string TextOf(string name)
+        {
+            return Host.Find(name).GetComponent<UnityEngine.UI.Text>().text;
+        }
+
+        protected static bool Shown(string name)
+        {
+            return Host.Find(name).activeInHierarchy;
+        }
+
+        protected void ToLobby()
+        {
+            Start();
+            Run("wait 4");
+            Click("m_btnStartGame");
+            Assert.Equal("SceneLobby", Scene);
+        }
+
+        // From the lobby through the countdown, into a playing run.
+        protected void ToRun()
+        {
+            ToLobby();
+            Run("wait 2");
+            Click("m_btnStart");
+            Run("wait 1.2");
+            Assert.Equal("SceneGame", Scene);
+            Run("wait 4.5");
+            Assert.True(SceneGame.inst().IsPlaying());
+        }
+    }
+}
