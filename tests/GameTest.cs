@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -29,8 +30,27 @@ namespace Tests
         }
 
         // Starts the game at the login scene; a second call is a restart on the same saved data.
+        // Each start is a new process on a device, so no static callback keeps a handler of an
+        // object from the run before.
         protected void Start()
         {
+            foreach (Type type in typeof(GlobalData).Assembly.GetTypes())
+            {
+                if (type.Namespace != null || type.ContainsGenericParameters)
+                    continue;
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                {
+                    Delegate callbacks = field.FieldType.IsSubclassOf(typeof(Delegate)) ? (Delegate)field.GetValue(null) : null;
+                    if (callbacks == null)
+                        continue;
+                    foreach (Delegate handler in callbacks.GetInvocationList())
+                    {
+                        if (handler.Target is UnityEngine.Object)
+                            callbacks = Delegate.Remove(callbacks, handler);
+                    }
+                    field.SetValue(null, callbacks);
+                }
+            }
             Host.Start(m_prefs);
         }
 
@@ -45,7 +65,8 @@ namespace Tests
         // Rests the gaze on a button or toggle until it clicks, then looks away.
         protected void Click(string name)
         {
-            Assert.Equal("", Run("gaze " + name, "wait 1", "gaze"));
+            string r = Run("gaze " + name, "wait 1", "gaze");
+            Assert.True(r == "", r + string.Join("\n", Log.GetRange(Math.Max(0, Log.Count - 40), Math.Min(40, Log.Count))));
         }
 
         protected static string Scene { get { return Application.loadedLevelName; } }
