@@ -57,15 +57,6 @@ public class GooglePlayConnection : SA_Singleton<GooglePlayConnection>
             ActionConnectionResultReceived(new GooglePlayConnectionResult(GP_ConnectionResultCode.SUCCESS));
     }
 
-    public void Disconnect()
-    {
-        if (!CheckState())
-            return;
-        s_state = GPConnectionState.STATE_DISCONNECTED;
-        if (ActionPlayerDisconnected != null)
-            ActionPlayerDisconnected();
-    }
-
     // The plugin object lives as long as the app; when it goes (a host reset), its state and subscribers go too.
     void OnDestroy()
     {

@@ -68,7 +68,6 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value) { Set(key, "int", value.ToString(CultureInfo.InvariantCulture)); }
-        public static void SetFloat(string key, float value) { Set(key, "float", value.ToString("R", CultureInfo.InvariantCulture)); }
         public static void SetString(string key, string value) { Set(key, "string", value ?? ""); }
 
         public static int GetInt(string key) { return GetInt(key, 0); }
@@ -93,20 +92,6 @@ namespace UnityEngine
         }
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-
-        public static void DeleteKey(string key)
-        {
-            if (Values.Remove(key))
-            {
-                Save();
-            }
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
-        }
 
         public static void Save()
         {
@@ -311,8 +296,6 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        readonly Dictionary<string, Vector2> m_offsets = new Dictionary<string, Vector2>();
-
         public Color color = Color.white;
         public Texture mainTexture;
 
@@ -323,22 +306,10 @@ namespace UnityEngine
             name = source.name;
             color = source.color;
             mainTexture = source.mainTexture;
-            m_offsets = new Dictionary<string, Vector2>(source.m_offsets);
         }
 
-        public Vector2 mainTextureOffset
-        {
-            get { return GetTextureOffset("_MainTex"); }
-            set { SetTextureOffset("_MainTex", value); }
-        }
-
-        public Vector2 GetTextureOffset(string propertyName)
-        {
-            Vector2 v;
-            return m_offsets.TryGetValue(propertyName, out v) ? v : Vector2.zero;
-        }
-
-        public void SetTextureOffset(string propertyName, Vector2 offset) { m_offsets[propertyName] = offset; }
+        // Nothing is drawn, so a texture offset has nothing to move.
+        public void SetTextureOffset(string propertyName, Vector2 offset) { }
     }
 
     public class AudioClip : Object

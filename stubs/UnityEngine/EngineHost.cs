@@ -102,15 +102,6 @@ namespace UnityEngine
             }
         }
 
-        public static void RunSeconds(float seconds)
-        {
-            int frames = (int)Math.Round(seconds * 60.0);
-            for (int i = 0; i < frames; i++)
-            {
-                Frame(1f / 60f);
-            }
-        }
-
         // Destroys every object (DontDestroyOnLoad ones and registered prefabs too) and puts the engine
         // back to its start: empty Resources registry, time 0, timeScale 1, no input, no level loaded.
         public static void Reset()

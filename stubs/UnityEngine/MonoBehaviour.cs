@@ -50,26 +50,10 @@ namespace UnityEngine
             }
         }
 
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine co in EngineHost.s_coroutines.ToArray())
-            {
-                if (co.m_owner == this)
-                {
-                    co.Stop();
-                }
-            }
-        }
-
         // Invoke timers run on scaled time.
         public void Invoke(string methodName, float time)
         {
             EngineHost.s_invokes.Add(new EngineHost.InvokeTimer { owner = this, method = methodName, due = Time.s_time + time, repeat = -1f });
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            EngineHost.s_invokes.Add(new EngineHost.InvokeTimer { owner = this, method = methodName, due = Time.s_time + time, repeat = repeatRate });
         }
 
         public void CancelInvoke()
@@ -104,15 +88,9 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
-        public bool allowSceneActivation { get; set; } = true;
         public int priority { get; set; }
     }
 

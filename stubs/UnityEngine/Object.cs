@@ -25,8 +25,6 @@ namespace UnityEngine
             set { m_name = value ?? ""; }
         }
 
-        public int GetInstanceID() { return m_id; }
-
         internal void NewIdentity()
         {
             m_id = ++s_nextId;
@@ -92,8 +90,6 @@ namespace UnityEngine
                 EngineHost.Destroy(obj, false);
             }
         }
-
-        public static void DestroyImmediate(Object obj) { EngineHost.Destroy(obj, true); }
 
         public static void DontDestroyOnLoad(Object target)
         {

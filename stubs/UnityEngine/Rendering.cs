@@ -7,10 +7,6 @@ namespace UnityEngine
     {
         float m_aspect = -1f;
 
-        public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
-
         public float aspect
         {
             get { return m_aspect > 0f ? m_aspect : (float)Screen.width / Screen.height; }
@@ -42,12 +38,6 @@ namespace UnityEngine
         bool m_instanced;
 
         public bool enabled = true;
-
-        public Material sharedMaterial
-        {
-            get { return m_material; }
-            set { m_material = value; m_instanced = false; }
-        }
 
         // The renderer's own copy of its material, made on first use.
         public Material material
@@ -85,7 +75,6 @@ namespace UnityEngine
         public float startSpeed = 5f;
         public float startLifetime = 5f;
         public float startSize = 1f;
-        public Color startColor = Color.white;
         public float emissionRate = 10f;
         public bool loop = true;
         public bool playOnAwake = true;
@@ -93,7 +82,6 @@ namespace UnityEngine
         public int particleCount { get; private set; }
 
         public bool isPlaying { get { return m_playing; } }
-        public bool isStopped { get { return !m_playing; } }
 
         public void Play() { m_playing = true; }
         public void Stop() { m_playing = false; }
@@ -129,7 +117,6 @@ namespace UnityEngine
         double m_startTime;
 
         public AudioClip clip;
-        public float volume = 1f;
         public bool loop;
         public bool mute;
         public bool playOnAwake = true;

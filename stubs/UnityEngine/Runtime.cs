@@ -20,7 +20,6 @@ namespace UnityEngine
         public static float unscaledTime { get { return (float)s_unscaledTime; } }
         public static float unscaledDeltaTime { get { return s_unscaledDeltaTime; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float realtimeSinceStartup { get { return (float)s_unscaledTime; } }
         public static int frameCount { get; internal set; }
 
         public static float timeScale
@@ -54,11 +53,6 @@ namespace UnityEngine
         Chinese = 6, English = 10, French = 14, German = 15, Japanese = 22, Korean = 23, Spanish = 34, Unknown = 42
     }
 
-    public enum RuntimePlatform
-    {
-        WindowsEditor = 7, IPhonePlayer = 8, Android = 11
-    }
-
     public static class Application
     {
         internal static string s_pendingLevel;
@@ -68,11 +62,7 @@ namespace UnityEngine
         public static string loadedLevelName { get; internal set; } = "";
         public static int loadedLevel { get; internal set; } = -1;
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static string version { get; set; } = "1.0";
-        public static int targetFrameRate { get; set; } = -1;
-        public static string persistentDataPath { get { return Environment.CurrentDirectory; } }
 
         public static SystemLanguage systemLanguage
         {
@@ -167,14 +157,6 @@ namespace UnityEngine
     {
         public static string deviceModel { get { return "Stand-in Device"; } }
 
-        public static string deviceUniqueIdentifier
-        {
-            get
-            {
-                byte[] hash = System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes(Environment.MachineName));
-                return Convert.ToHexString(hash).ToLowerInvariant();
-            }
-        }
     }
 
     public static class Handheld
@@ -195,15 +177,12 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> s_keysNext = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> s_keys = new HashSet<KeyCode>();
 
-
         // Host side: the button or key is down during the next frame only.
         public static void PressMouseButton(int button) { s_mouseNext.Add(button); }
         public static void PressKey(KeyCode key) { s_keysNext.Add(key); }
 
         public static bool GetMouseButtonDown(int button) { return s_mouse.Contains(button); }
-        public static bool GetMouseButton(int button) { return s_mouse.Contains(button); }
         public static bool GetKeyDown(KeyCode key) { return s_keys.Contains(key); }
-        public static bool GetKey(KeyCode key) { return s_keys.Contains(key); }
 
         internal static void BeginFrame()
         {
@@ -247,10 +226,8 @@ namespace UnityEngine
         public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args)); }
         public static void LogWarning(object message) { Write("warning: ", message); }
         public static void LogWarning(object message, Object context) { Write("warning: ", message); }
-        public static void LogWarningFormat(string format, params object[] args) { Write("warning: ", string.Format(format, args)); }
         public static void LogError(object message) { Write("error: ", message); }
         public static void LogError(object message, Object context) { Write("error: ", message); }
-        public static void LogErrorFormat(string format, params object[] args) { Write("error: ", string.Format(format, args)); }
         public static void LogException(Exception exception) { Write("error: ", exception.GetType().Name + ": " + exception.Message); }
         public static void LogException(Exception exception, Object context) { LogException(exception); }
     }

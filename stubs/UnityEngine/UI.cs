@@ -12,8 +12,6 @@ namespace UnityEngine.Events
     {
         internal readonly List<Delegate> m_listeners = new List<Delegate>();
 
-        public void RemoveAllListeners() { m_listeners.Clear(); }
-
         // Copy for an instantiated object: listeners on objects of the cloned hierarchy move to the clones,
         // as Unity's persistent listeners do.
         internal UnityEventBase CloneFor(Dictionary<Object, Object> map)
@@ -72,8 +70,6 @@ namespace UnityEngine
     [RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour
     {
-        public Camera worldCamera;
-        public int sortingOrder;
     }
 }
 
@@ -87,7 +83,6 @@ namespace UnityEngine.UI
         Material m_material;
 
         public Color color = Color.white;
-        public bool raycastTarget = true;
 
         public RectTransform rectTransform { get { return transform as RectTransform; } }
 
@@ -107,9 +102,6 @@ namespace UnityEngine.UI
     {
         string m_text = "";
 
-        public int fontSize = 14;
-        public TextAnchor alignment = TextAnchor.UpperLeft;
-
         public virtual string text
         {
             get { return m_text; }
@@ -120,7 +112,6 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic
     {
         public Sprite sprite;
-        public float fillAmount = 1f;
     }
 
     [Serializable]
@@ -153,7 +144,6 @@ namespace UnityEngine.UI
     {
         public bool interactable = true;
         public ColorBlock colors = ColorBlock.defaultColorBlock;
-        public Graphic targetGraphic;
     }
 
     public class Button : Selectable
