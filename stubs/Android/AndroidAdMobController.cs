@@ -5,26 +5,22 @@ using UnityEngine;
 
 public enum GADBannerSize
 {
-    BANNER,
-    SMART_BANNER
+    SMART_BANNER = 1
 }
 
 public enum GADInAppResolution
 {
-    RESOLUTION_SUCCESS,
-    RESOLUTION_FAILURE
+    RESOLUTION_SUCCESS
 }
 
 public enum GoogleGender
 {
-    Unknown,
-    Male,
-    Female
+    Male = 1
 }
 
 public enum AndroidMonth
 {
-    JANUARY, FEBRUARY, MARCH, APRIL, MAY, JUNE, JULY, AUGUST, SEPTEMBER, OCTOBER, NOVEMBER, DECEMBER
+    MARCH = 2
 }
 
 public interface GoogleMobileAdBanner

@@ -12,12 +12,10 @@ public class AN_Locale
 
 public class AN_PackageCheckResult
 {
-    public readonly string packageName;
     public readonly bool IsSucceeded;
 
     public AN_PackageCheckResult(string packageName, bool isSucceeded)
     {
-        this.packageName = packageName;
         IsSucceeded = isSucceeded;
     }
 

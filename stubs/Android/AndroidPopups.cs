@@ -5,8 +5,7 @@ using UnityEngine;
 public enum AndroidDialogResult
 {
     YES,
-    NO,
-    RATED,
+    RATED = 2,
     REMIND,
     DECLINED
 }

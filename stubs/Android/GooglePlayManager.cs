@@ -72,7 +72,6 @@ public class GPLeaderBoard
 public class GPAchievement
 {
     public readonly string Id;
-    public readonly string Name;
     public readonly GPAchievementType Type;
     public readonly int TotalSteps;
     public GPAchievementState State = GPAchievementState.STATE_REVEALED;
@@ -81,7 +80,6 @@ public class GPAchievement
     public GPAchievement(string id, string name, GPAchievementType type, int totalSteps)
     {
         Id = id;
-        Name = name;
         Type = type;
         TotalSteps = totalSteps;
     }

@@ -6,7 +6,6 @@ using UnityEngine;
 public class GP_SnapshotMeta
 {
     public string Title;
-    public string Description;
     public long LastModifiedTimestamp;  // milliseconds since the Unix epoch
     public long TotalPlayedTime;
 }
@@ -58,7 +57,6 @@ public class GooglePlaySavedGamesManager : SA_Singleton<GooglePlaySavedGamesMana
         GP_Snapshot snapshot = new GP_Snapshot();
         snapshot.meta = new GP_SnapshotMeta();
         snapshot.meta.Title = name;
-        snapshot.meta.Description = description;
         snapshot.meta.LastModifiedTimestamp = m_lastTimestamp;
         snapshot.meta.TotalPlayedTime = playedTime;
         snapshot.bytes = data;

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): PlayerPrefs (kept in a file), Resources, TextAsset, Texture2D, Sprite, Material, AudioClip.
+// Stand-in for the Unity engine (UnityEngine): PlayerPrefs (kept in a file), Resources, TextAsset, Texture2D, Sprite, Material.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -70,21 +70,12 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { Set(key, "int", value.ToString(CultureInfo.InvariantCulture)); }
         public static void SetString(string key, string value) { Set(key, "string", value ?? ""); }
 
-        public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue)
         {
             string v = Get(key, "int");
             return v != null ? int.Parse(v, CultureInfo.InvariantCulture) : defaultValue;
         }
 
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-        public static float GetFloat(string key, float defaultValue)
-        {
-            string v = Get(key, "float");
-            return v != null ? float.Parse(v, CultureInfo.InvariantCulture) : defaultValue;
-        }
-
-        public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue)
         {
             string v = Get(key, "string");
@@ -205,8 +196,6 @@ namespace UnityEngine
     {
         readonly byte[] m_bytes;
 
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { m_bytes = Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(byte[] bytes) { m_bytes = bytes; }
 
         public string text
@@ -226,8 +215,7 @@ namespace UnityEngine
 
     public enum TextureFormat
     {
-        Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, BGRA32 = 14,
-        ETC_RGB4 = 34, ETC2_RGBA8 = 47
+        RGB24 = 3, RGBA32 = 4
     }
 
     public class Texture : Object
@@ -278,16 +266,9 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
             Sprite s = new Sprite();
-            s.texture = texture;
-            s.rect = rect;
-            s.pivot = pivot;
             s.name = texture != null ? texture.name : "";
             return s;
         }
@@ -297,7 +278,6 @@ namespace UnityEngine
     public class Material : Object
     {
         public Color color = Color.white;
-        public Texture mainTexture;
 
         internal Material() { }
 
@@ -305,29 +285,9 @@ namespace UnityEngine
         {
             name = source.name;
             color = source.color;
-            mainTexture = source.mainTexture;
         }
 
         // Nothing is drawn, so a texture offset has nothing to move.
         public void SetTextureOffset(string propertyName, Vector2 offset) { }
-    }
-
-    public class AudioClip : Object
-    {
-        public float length { get; private set; }
-        public int samples { get; private set; }
-        public int channels { get; private set; }
-        public int frequency { get; private set; }
-
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-        {
-            AudioClip clip = new AudioClip();
-            clip.name = name;
-            clip.samples = lengthSamples;
-            clip.channels = channels;
-            clip.frequency = frequency;
-            clip.length = frequency > 0 ? (float)lengthSamples / frequency : 0f;
-            return clip;
-        }
     }
 }

@@ -31,49 +31,10 @@ namespace UnityEngine
             return co;
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in EngineHost.s_coroutines.ToArray())
-            {
-                if (co.m_owner == this && co.m_routine == routine)
-                {
-                    co.Stop();
-                }
-            }
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && routine.m_owner == this)
-            {
-                routine.Stop();
-            }
-        }
-
         // Invoke timers run on scaled time.
         public void Invoke(string methodName, float time)
         {
             EngineHost.s_invokes.Add(new EngineHost.InvokeTimer { owner = this, method = methodName, due = Time.s_time + time, repeat = -1f });
-        }
-
-        public void CancelInvoke()
-        {
-            EngineHost.s_invokes.RemoveAll(i => i.owner == this);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            EngineHost.s_invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return EngineHost.s_invokes.Exists(i => i.owner == this);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return EngineHost.s_invokes.Exists(i => i.owner == this && i.method == methodName);
         }
     }
 
@@ -91,7 +52,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public int priority { get; set; }
     }
 
     // A running coroutine. The wait state (frame, deadline) is kept here, so one WaitForSeconds
@@ -196,45 +156,23 @@ namespace UnityEngine
     {
     }
 
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class HeaderAttribute : Attribute
-    {
-        public readonly string header;
-
-        public HeaderAttribute(string header) { this.header = header; }
-    }
-
     [AttributeUsage(AttributeTargets.Field)]
     public class TooltipAttribute : Attribute
     {
-        public readonly string tooltip;
-
-        public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
+        public TooltipAttribute(string tooltip) { }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class RangeAttribute : Attribute
     {
-        public readonly float min;
-        public readonly float max;
-
-        public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+        public RangeAttribute(float min, float max) { }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
         public Type m_Type0;
-        public Type m_Type1;
-        public Type m_Type2;
 
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
-        {
-            m_Type0 = requiredComponent;
-            m_Type1 = requiredComponent2;
-            m_Type2 = requiredComponent3;
-        }
     }
 }

@@ -7,8 +7,7 @@ namespace UnityEngine
 {
     public enum SendMessageOptions
     {
-        RequireReceiver = 0,
-        DontRequireReceiver = 1
+        RequireReceiver = 0
     }
 
     public class Object
@@ -62,16 +61,7 @@ namespace UnityEngine
 
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-        public static Object Instantiate(Object original) { return Cloner.Instantiate(original, null, false, null, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Instantiate(original, null, false, position, rotation); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Cloner.Instantiate(original, parent, false, position, rotation); }
-        public static Object Instantiate(Object original, Transform parent) { return Cloner.Instantiate(original, parent, false, null, null); }
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Cloner.Instantiate(original, parent, instantiateInWorldSpace, null, null); }
-        public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Instantiate(original, null, false, null, null); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Cloner.Instantiate(original, null, false, position, rotation); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Cloner.Instantiate(original, parent, false, position, rotation); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Instantiate(original, parent, false, null, null); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Cloner.Instantiate(original, parent, worldPositionStays, null, null); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Instantiate(original); }
 
         // Destruction waits until the end of the current frame phase (or callback), as in Unity.
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
@@ -159,21 +149,8 @@ namespace UnityEngine
         internal bool m_dying;
         string m_tag = "Untagged";
 
-        public int layer;
-
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, true)
         {
-            EngineHost.SyncTree(this);
-        }
-
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (Type t in components)
-            {
-                AddComponentNoSync(t);
-            }
             EngineHost.SyncTree(this);
         }
 
@@ -253,12 +230,10 @@ namespace UnityEngine
             }
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type r in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                Type r = req.m_Type0;
+                if (r != null && GetComponent(r) == null)
                 {
-                    if (r != null && GetComponent(r) == null)
-                    {
-                        AddComponentNoSync(r);
-                    }
+                    AddComponentNoSync(r);
                 }
             }
             Component c = (Component)Activator.CreateInstance(type, true);
@@ -326,10 +301,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public T[] GetComponents<T>() { return Cast<T>(GetComponents(typeof(T))); }
-
-        public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
-
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
             if (includeInactive || activeInHierarchy)
@@ -354,7 +325,7 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T), false); }
         public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
 
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
         {
             List<Component> list = new List<Component>();
             CollectInChildren(type, includeInactive, list);
@@ -405,8 +376,6 @@ namespace UnityEngine
         }
 
         public void SendMessage(string methodName) { SendMessage(methodName, EngineHost.NoArg, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, EngineHost.NoArg, options); }
 
         // Calls the method on every MonoBehaviour of this (active) object.
         public void SendMessage(string methodName, object value, SendMessageOptions options)
@@ -467,27 +436,14 @@ namespace UnityEngine
 
         // Unity 4 shortcuts to sibling components.
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-        public Collider collider { get { return GetComponent<Collider>(); } }
-        public Renderer renderer { get { return GetComponent<Renderer>(); } }
 
-        public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
         public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
-        public Component[] GetComponents(Type type) { return m_gameObject.GetComponents(type); }
-        public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
-        public Component GetComponentInChildren(Type t) { return m_gameObject.GetComponentInChildren(t, false); }
-        public Component GetComponentInChildren(Type t, bool includeInactive) { return m_gameObject.GetComponentInChildren(t, includeInactive); }
         public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentInChildren<T>(includeInactive); }
-        public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) { return m_gameObject.GetComponentsInChildren(t, includeInactive); }
         public T[] GetComponentsInChildren<T>() { return m_gameObject.GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
-        public Component GetComponentInParent(Type t) { return m_gameObject.GetComponentInParent(t); }
         public T GetComponentInParent<T>() { return m_gameObject.GetComponentInParent<T>(); }
 
         public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { m_gameObject.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, SendMessageOptions options) { m_gameObject.SendMessage(methodName, options); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { m_gameObject.SendMessage(methodName, value, options); }
 
         // Engine side: whether the component takes part in the running scene now.
         internal bool IsLive
@@ -556,7 +512,7 @@ namespace UnityEngine
 
     internal static class Cloner
     {
-        internal static Object Instantiate(Object original, Transform parent, bool worldStays, Vector3? position, Quaternion? rotation)
+        internal static Object Instantiate(Object original)
         {
             if ((object)original == null || original.m_destroyed)
             {
@@ -589,25 +545,8 @@ namespace UnityEngine
                 }
                 Transform src = srcGo.transform;
                 Transform t = clone.transform;
-                if (parent != null)
-                {
-                    t.SetParent(parent, false);
-                    if (worldStays)
-                    {
-                        t.position = src.position;
-                        t.rotation = src.rotation;
-                    }
-                }
-                else
-                {
-                    t.m_localPosition = src.position;
-                    t.m_localRotation = src.rotation;
-                }
-                if (position.HasValue)
-                {
-                    t.position = position.Value;
-                    t.rotation = rotation.Value;
-                }
+                t.m_localPosition = src.position;
+                t.m_localRotation = src.rotation;
             }
             finally
             {
@@ -622,7 +561,6 @@ namespace UnityEngine
             GameObject go = new GameObject(src.name, false);
             go.m_activeSelf = src.m_activeSelf;
             go.tag = src.tag;
-            go.layer = src.layer;
             map[src] = go;
             foreach (Component c in src.m_components)
             {

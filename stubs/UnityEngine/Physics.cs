@@ -14,8 +14,6 @@ namespace UnityEngine
         FreezeRotationX = 16,
         FreezeRotationY = 32,
         FreezeRotationZ = 64,
-        FreezePosition = 14,
-        FreezeRotation = 112,
         FreezeAll = 126
     }
 
@@ -23,7 +21,6 @@ namespace UnityEngine
     {
         Force = 0,
         Impulse = 1,
-        VelocityChange = 2,
         Acceleration = 5
     }
 
@@ -62,10 +59,8 @@ namespace UnityEngine
 
         // Forces are applied in the next fixed step.
         public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-        public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z), ForceMode.Force); }
         public void AddForce(Vector3 force, ForceMode mode) { m_pendingVelocity += Change(force, mode); }
         public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
-        public void AddTorque(float x, float y, float z) { AddTorque(new Vector3(x, y, z), ForceMode.Force); }
         public void AddTorque(Vector3 torque, ForceMode mode) { m_pendingAngular += Change(torque, mode); }
 
         Vector3 Change(Vector3 f, ForceMode mode)
@@ -161,8 +156,6 @@ namespace UnityEngine
     public class CapsuleCollider : Collider
     {
         public float radius = 0.5f;
-        public float height = 2f;
-        public int direction = 1;
         public Vector3 center = Vector3.zero;
 
         internal override bool GetSphere(out Vector3 centre, out float r)
@@ -176,10 +169,6 @@ namespace UnityEngine
     public class Collision
     {
         public Collider collider { get; internal set; }
-        public Rigidbody rigidbody { get; internal set; }
-        public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Vector3 relativeVelocity { get; internal set; }
     }
 
     public static class Physics
@@ -272,10 +261,7 @@ namespace UnityEngine
             string message = "OnTriggerEnter";
             if (!trigger)
             {
-                Rigidbody mine = self.attachedRigidbody;
-                Rigidbody theirs = other.attachedRigidbody;
-                Vector3 relative = (theirs != null ? theirs.velocity : Vector3.zero) - (mine != null ? mine.velocity : Vector3.zero);
-                arg = new Collision { collider = other, rigidbody = theirs, relativeVelocity = relative };
+                arg = new Collision { collider = other };
                 message = "OnCollisionEnter";
             }
             GameObject go = self.gameObject;

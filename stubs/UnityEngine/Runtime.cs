@@ -50,7 +50,7 @@ namespace UnityEngine
 
     public enum SystemLanguage
     {
-        Chinese = 6, English = 10, French = 14, German = 15, Japanese = 22, Korean = 23, Spanish = 34, Unknown = 42
+        Chinese = 6, English = 10, French = 14, German = 15, Japanese = 22, Korean = 23, Spanish = 34
     }
 
     public static class Application
@@ -61,8 +61,6 @@ namespace UnityEngine
 
         public static string loadedLevelName { get; internal set; } = "";
         public static int loadedLevel { get; internal set; } = -1;
-        public static bool isPlaying { get { return true; } }
-        public static string version { get; set; } = "1.0";
 
         public static SystemLanguage systemLanguage
         {
@@ -88,28 +86,9 @@ namespace UnityEngine
             s_pendingOp = null;
         }
 
-        public static void LoadLevel(int index)
-        {
-            if (index >= 0 && index < s_levels.Count)
-            {
-                LoadLevel(s_levels[index]);
-            }
-            else
-            {
-                Debug.LogError("Application.LoadLevel: unknown level index " + index);
-            }
-        }
-
         public static AsyncOperation LoadLevelAsync(string name)
         {
             LoadLevel(name);
-            s_pendingOp = new AsyncOperation();
-            return s_pendingOp;
-        }
-
-        public static AsyncOperation LoadLevelAsync(int index)
-        {
-            LoadLevel(index);
             s_pendingOp = new AsyncOperation();
             return s_pendingOp;
         }
@@ -166,8 +145,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, UpArrow = 273, DownArrow = 274, RightArrow = 275,
-        LeftArrow = 276, Menu = 319, Mouse0 = 323
+        Escape = 27
     }
 
     public static class Input
@@ -222,19 +200,12 @@ namespace UnityEngine
         }
 
         public static void Log(object message) { Write("", message); }
-        public static void Log(object message, Object context) { Write("", message); }
-        public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args)); }
         public static void LogWarning(object message) { Write("warning: ", message); }
-        public static void LogWarning(object message, Object context) { Write("warning: ", message); }
         public static void LogError(object message) { Write("error: ", message); }
-        public static void LogError(object message, Object context) { Write("error: ", message); }
-        public static void LogException(Exception exception) { Write("error: ", exception.GetType().Name + ": " + exception.Message); }
-        public static void LogException(Exception exception, Object context) { LogException(exception); }
     }
 
     public enum TextAnchor
     {
-        UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5,
-        LowerLeft = 6, LowerCenter = 7, LowerRight = 8
+        LowerCenter = 7
     }
 }

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine (UnityEngine): Transform and RectTransform (hierarchy, local and world space).
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -10,7 +9,7 @@ namespace UnityEngine
         Self = 1
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Vector3 m_localPosition = Vector3.zero;
         internal Quaternion m_localRotation = Quaternion.identity;
@@ -60,10 +59,6 @@ namespace UnityEngine
             get { return m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale); }
         }
 
-        public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
-
         public Vector3 TransformPoint(Vector3 p)
         {
             Vector3 v = m_localPosition + m_localRotation * Vector3.Scale(m_localScale, p);
@@ -87,14 +82,11 @@ namespace UnityEngine
             return new Vector3(s.x == 0f ? 0f : v.x / s.x, s.y == 0f ? 0f : v.y / s.y, s.z == 0f ? 0f : v.z / s.z);
         }
 
-        public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
         public void Translate(Vector3 translation, Space relativeTo)
         {
             position += relativeTo == Space.World ? translation : TransformDirection(translation);
         }
         public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-        public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
-        public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
         public void Rotate(Vector3 eulers, Space relativeTo)
         {
             Quaternion q = Quaternion.Euler(eulers);
@@ -109,9 +101,7 @@ namespace UnityEngine
             }
         }
         public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self); }
-        public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo) { Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo); }
         public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-        public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
         public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
         {
@@ -145,8 +135,6 @@ namespace UnityEngine
         public int childCount { get { return m_children.Count; } }
 
         public Transform GetChild(int index) { return m_children[index]; }
-
-        public void SetParent(Transform parent) { SetParent(parent, true); }
 
         public void SetParent(Transform parent, bool worldPositionStays)
         {
@@ -191,32 +179,6 @@ namespace UnityEngine
             EngineHost.SyncTree(gameObject);
         }
 
-        // Finds a direct child by name, or walks a path like "a/b/c".
-        public Transform Find(string n)
-        {
-            Transform t = this;
-            foreach (string part in n.Split('/'))
-            {
-                Transform next = null;
-                foreach (Transform c in t.m_children)
-                {
-                    if (c.gameObject.name == part)
-                    {
-                        next = c;
-                        break;
-                    }
-                }
-                if (next == null)
-                {
-                    return null;
-                }
-                t = next;
-            }
-            return t;
-        }
-
-        public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
-
         // Copies the local values into another transform (used when a RectTransform replaces a Transform).
         internal void CopyLocalTo(Transform t)
         {
@@ -229,17 +191,11 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta = new Vector2(100f, 100f);
-        public Vector2 pivot = new Vector2(0.5f, 0.5f);
 
         public Vector2 anchoredPosition
         {
             get { return new Vector2(m_localPosition.x, m_localPosition.y); }
             set { localPosition = new Vector3(value.x, value.y, m_localPosition.z); }
-        }
-
-        public Rect rect
-        {
-            get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); }
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.Events, UnityEngine.UI): UnityEvent, Canvas, Graphic, Text, Image, Selectable, Button, Toggle.
+// Stand-in for the Unity engine (UnityEngine.Events, UnityEngine.UI): UnityEvent, Graphic, Text, Image, Selectable, Button, Toggle.
 using System;
 using System.Collections.Generic;
 
@@ -38,7 +38,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { m_listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { m_listeners.Remove(call); }
 
         public void Invoke()
         {
@@ -53,7 +52,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { m_listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { m_listeners.Remove(call); }
 
         public void Invoke(T0 arg0)
         {
@@ -65,14 +63,6 @@ namespace UnityEngine.Events
     }
 }
 
-namespace UnityEngine
-{
-    [RequireComponent(typeof(RectTransform))]
-    public sealed class Canvas : Behaviour
-    {
-    }
-}
-
 namespace UnityEngine.UI
 {
     using UnityEngine.Events;
@@ -80,18 +70,9 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(RectTransform))]
     public abstract class Graphic : MonoBehaviour
     {
-        Material m_material;
-
         public Color color = Color.white;
 
         public RectTransform rectTransform { get { return transform as RectTransform; } }
-
-        // Each graphic keeps its own material here (made on first use).
-        public virtual Material material
-        {
-            get { return m_material ?? (m_material = new Material { name = "Default UI Material" }); }
-            set { m_material = value; }
-        }
     }
 
     public abstract class MaskableGraphic : Graphic
@@ -118,11 +99,7 @@ namespace UnityEngine.UI
     public struct ColorBlock
     {
         public Color normalColor;
-        public Color highlightedColor;
         public Color pressedColor;
-        public Color disabledColor;
-        public float colorMultiplier;
-        public float fadeDuration;
 
         public static ColorBlock defaultColorBlock
         {
@@ -130,11 +107,7 @@ namespace UnityEngine.UI
             {
                 ColorBlock c;
                 c.normalColor = new Color(1f, 1f, 1f, 1f);
-                c.highlightedColor = new Color(0.9607843f, 0.9607843f, 0.9607843f, 1f);
                 c.pressedColor = new Color(0.784313738f, 0.784313738f, 0.784313738f, 1f);
-                c.disabledColor = new Color(0.784313738f, 0.784313738f, 0.784313738f, 0.5019608f);
-                c.colorMultiplier = 1f;
-                c.fadeDuration = 0.1f;
                 return c;
             }
         }
@@ -166,7 +139,6 @@ namespace UnityEngine.UI
         bool m_isOn;
 
         public ToggleEvent onValueChanged = new ToggleEvent();
-        public Graphic graphic;
 
         // Setting a different value raises onValueChanged.
         public bool isOn
