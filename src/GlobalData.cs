@@ -198,6 +198,7 @@ public class GlobalData : csSingleton<GlobalData>
     void OnLevelWasLoaded(int level)
     {
         m_sceneMgr.m_Scene = m_sceneMgr.CurrentScene;
+        LangManager.Init();
     }
 
     public void SetDoublePoints( bool _on)

@@ -200,5 +200,17 @@ namespace Tests
             Assert.Equal(eLANGCODE.KO, LangManager.GetGameNationCode());
             Assert.Equal(korean[(int)eStringIndex.Options], TextOf("lblOptions"));
         }
+    
+        [Fact]
+        public void The_language_switch_still_relabels_the_lobby_after_a_run()
+        {
+            ToRun();
+            Run("back", "wait 3", "wait 1.5");
+            Click("OnBtnCloseScene");
+            Click("ShowPage");
+            Click("OnTglKorean");
+            string[] korean = File.ReadAllLines(Path.Combine(System.AppContext.BaseDirectory, "Resources/lang/str_ko.txt"));
+            Assert.Equal(korean[(int)eStringIndex.Options], TextOf("lblOptions"));
+        }
     }
 }

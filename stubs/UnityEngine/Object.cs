@@ -413,6 +413,11 @@ namespace UnityEngine
         }
     }
 
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
+    }
+
     public class Component : Object
     {
         internal GameObject m_gameObject;
@@ -443,7 +448,12 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return m_gameObject.GetComponentInParent<T>(); }
 
-        public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
+        public void SendMessage(string methodName)
+        {
+            if (m_destroyed)
+                throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it.");
+            m_gameObject.SendMessage(methodName);
+        }
 
         // Engine side: whether the component takes part in the running scene now.
         internal bool IsLive
