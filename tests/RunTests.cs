@@ -27,6 +27,7 @@ namespace Tests
         public void A_run_counts_down_flies_the_ship_in_then_tilt_steers_and_the_score_grows()
         {
             ToLobby();
+            GlobalData.inst().m_options.fps = 1;
             Run("wait 2");
             Click("m_btnStart");
             Run("wait 1.2");
@@ -39,6 +40,7 @@ namespace Tests
             Assert.True(SceneGame.inst().IsPlaying());
             Assert.Equal(0f, Player.inst().transform.localPosition.y, 3);
             Assert.StartsWith("PLAYTIME ", TextOf("m_txtPlayTime"));
+            Assert.Equal("FPS 60", TextOf("m_txtFps"));
 
             float x = Player.inst().Position.x;
             Run("tilt -10", "wait 1");
