@@ -57,12 +57,9 @@ public class GooglePlayConnection : SA_Singleton<GooglePlayConnection>
             ActionConnectionResultReceived(new GooglePlayConnectionResult(GP_ConnectionResultCode.SUCCESS));
     }
 
-    // The plugin object lives as long as the app; when it goes (a host reset), its state and subscribers go too.
+    // The plugin object lives as long as the app; when it goes (a host reset), its connection state goes too.
     void OnDestroy()
     {
         s_state = GPConnectionState.STATE_DISCONNECTED;
-        ActionPlayerConnected = null;
-        ActionPlayerDisconnected = null;
-        ActionConnectionResultReceived = null;
     }
 }

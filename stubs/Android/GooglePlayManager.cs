@@ -208,19 +208,4 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
     {
         Debug.Log("achievements ui");
     }
-
-    // The plugin object lives as long as the app; when it goes (a host reset), its subscribers go too.
-    void OnDestroy()
-    {
-        ActionScoreSubmited = null;
-        ActionScoresListLoaded = null;
-        ActionLeaderboardsLoaded = null;
-        ActionSendGiftResultReceived = null;
-        ActionPendingGameRequestsDetected = null;
-        ActionGameRequestsAccepted = null;
-        ActionOAuthTokenLoaded = null;
-        ActionAvailableDeviceAccountsLoaded = null;
-        ActionAchievementsLoaded = null;
-        ActionAchievementUpdated = null;
-    }
 }

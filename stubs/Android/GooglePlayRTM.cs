@@ -8,9 +8,4 @@ public class GP_RTM_Network_Package
 public class GooglePlayRTM : SA_Singleton<GooglePlayRTM>
 {
     public static event Action<GP_RTM_Network_Package> ActionDataRecieved;
-
-    void OnDestroy()
-    {
-        ActionDataRecieved = null;
-    }
 }

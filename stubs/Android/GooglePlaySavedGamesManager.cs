@@ -105,14 +105,4 @@ public class GooglePlaySavedGamesManager : SA_Singleton<GooglePlaySavedGamesMana
     {
         Debug.Log("saved games ui");
     }
-
-    // The plugin object lives as long as the app; when it goes (a host reset), its subscribers go too.
-    void OnDestroy()
-    {
-        ActionNewGameSaveRequest = null;
-        ActionConflict = null;
-        ActionGameSaveResult = null;
-        ActionGameSaveLoaded = null;
-        ActionAvailableGameSavesLoaded = null;
-    }
 }
