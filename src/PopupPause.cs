@@ -62,6 +62,8 @@ public class PopupPause : MonoBehaviour
     }
     public void ShowPage()
     {
+        if (!SceneGame.inst().IsPlaying())
+            return;
         SceneGame.inst().SetState(eSceneState.Pause);
         ActivePage();
     }

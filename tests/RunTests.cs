@@ -228,7 +228,14 @@ namespace Tests
         [Fact]
         public void Pause_yes_resumes_through_the_countdown_and_no_ends_the_run()
         {
-            ToRun();
+            ToLobby();
+            Run("wait 2");
+            Click("m_btnStart");
+            Run("wait 1.2");
+            Click("ShowPage");
+            Assert.False(Shown("PopupPause"));
+            Run("wait 3.5");
+            Assert.True(SceneGame.inst().IsPlaying());
             Click("ShowPage");
             Assert.True(Shown("PopupPause"));
             Assert.Equal(eSceneState.Pause, SceneGame.inst().GetState());
