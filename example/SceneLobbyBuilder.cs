@@ -105,9 +105,9 @@ namespace Example
             Label(eStringIndex.Language, po);
             bool korean = LangManager.Manager != null && LangManager.GetGameNationCode() == eLANGCODE.KO;
             Toggle tglKorean = null, tglEnglish = null;
-            tglKorean = Tgl("OnTglKorean", po, korean, on => { if (on) { tglEnglish.isOn = false; options.OnTglKorean(); } });
+            tglKorean = Tgl("OnTglKorean", po, korean, on => { if (on) { tglEnglish.isOn = false; options.OnTglKorean(); } else if (!tglEnglish.isOn) tglKorean.isOn = true; });
             Txt("txtKorean", tglKorean.gameObject, "한국어");
-            tglEnglish = Tgl("OnTglEnglish", po, !korean, on => { if (on) { tglKorean.isOn = false; options.OnTglEnglish(); } });
+            tglEnglish = Tgl("OnTglEnglish", po, !korean, on => { if (on) { tglKorean.isOn = false; options.OnTglEnglish(); } else if (!tglKorean.isOn) tglEnglish.isOn = true; });
             Txt("txtEnglish", tglEnglish.gameObject, "English");
 
             Label(eStringIndex.AppVersion, po);

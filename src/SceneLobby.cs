@@ -47,6 +47,7 @@ public class SceneLobby : MonoBehaviour
         BackKeyScript.GetManager().Reset();
 
         m_panelTest.gameObject.SetActive(false);
+        m_tglChallenge.isOn = csSingleton<GlobalData>.inst().GameMode == eGameMode.Hard;
     }
 
     void Start()

@@ -116,6 +116,13 @@ namespace Tests
             Assert.Equal(eGameMode.Hard, GlobalData.inst().GameMode);
             Assert.Equal("Firing Speed Up", TextOf("m_txtDoublePointsTime"));
 
+            // After a Hard run the lobby's toggle shows the mode that the next run plays.
+            Click("m_btnStart");
+            Run("wait 5.7", "back", "wait 4.5");
+            Click("OnBtnCloseScene");
+            Assert.True(SceneLobby.inst().m_tglChallenge.isOn);
+            Assert.Equal("Firing Speed Up", TextOf("m_txtDoublePointsTime"));
+
             // A ship not owned hides it again.
             Click("m_btnNextShip");
             Assert.False(Shown("m_tglChallenge"));
@@ -191,6 +198,9 @@ namespace Tests
             string[] korean = File.ReadAllLines(Path.Combine(System.AppContext.BaseDirectory, "Resources/lang/str_ko.txt"));
             Click("OnTglKorean");
             Assert.Equal(korean[(int)eStringIndex.Options], TextOf("lblOptions"));
+            // As in a toggle group, the language that is on stays on when gazed.
+            Click("OnTglKorean");
+            Assert.True(Host.Find("OnTglKorean").GetComponent<UnityEngine.UI.Toggle>().isOn);
             Click("OnBtnClose");
             Assert.False(Shown("PopupOptions"));
 
