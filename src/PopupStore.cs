@@ -36,7 +36,7 @@ public class PopupStore : MonoBehaviour {
 
     private void OnEscFunc()
     {
-
+        InactivePage();
     }
 
     private void ActivePage()

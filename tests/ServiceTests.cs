@@ -208,6 +208,11 @@ namespace Tests
             Click("OnBtnCloseScene");
             PopupStore.inst().ShowPage();
             Assert.True(Shown("PopupStore"));
+            Run("back");
+            Assert.False(Shown("PopupStore"));
+            Assert.DoesNotContain("quit", Log);
+            Run("back");
+            Assert.Contains("quit", Log);
         }
     }
 }
