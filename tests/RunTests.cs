@@ -157,6 +157,27 @@ namespace Tests
         }
 
         [Fact]
+        public void The_rating_popup_continues_the_run_when_rated_and_ends_it_otherwise()
+        {
+            ToRun();
+            Hit(1);
+            Run("wait 0.1");
+            PopupRatingUsAN.ShowPopup();
+            Assert.Equal(eSceneState.AskContinue, SceneGame.inst().GetState());
+            AndroidRateUsPopUp.Answer(AndroidDialogResult.RATED);
+            Assert.Equal(3, Hp);
+            Assert.Equal(eSceneState.ReadyCount, SceneGame.inst().GetState());
+            Run("wait 4.5", "wait 2.1");
+            Assert.True(SceneGame.inst().IsPlaying());
+
+            PopupRatingUsAN.ShowPopup();
+            AndroidRateUsPopUp.Answer(AndroidDialogResult.DECLINED);
+            Assert.Equal(Player.eState.Dying, Player.inst().GetState());
+            Run("wait 3");
+            Assert.Equal("SceneResult", Scene);
+        }
+
+        [Fact]
         public void Hard_mode_fires_by_itself_bullets_kill_meteors_and_the_result_shows_hard_numbers()
         {
             ToLobby();

@@ -1,4 +1,4 @@
-// Stand-in for the Android native plugin (native popups): they are written to the log; a dialog waits for a user and never answers by itself.
+// Stand-in for the Android native plugin (native popups): they are written to the log; a dialog waits for a user and never answers by itself; only a test's own call answers it.
 using System;
 using UnityEngine;
 
@@ -10,25 +10,44 @@ public enum AndroidDialogResult
     DECLINED
 }
 
-public class AndroidDialog
+// A native dialog on screen: only a test's own Answer call answers it.
+public abstract class AndroidNativeDialog
 {
+    static AndroidNativeDialog s_shown;
+
     public event Action<AndroidDialogResult> ActionComplete;
 
-    public static AndroidDialog Create(string title, string message)
+    protected static T Show<T>(T dialog) where T : AndroidNativeDialog
     {
-        Debug.Log("dialog: " + title + " - " + message);
-        return new AndroidDialog();
+        s_shown = dialog;
+        return dialog;
+    }
+
+    // Tests only (never called by the game or the example): the user answers the dialog that is shown, and it closes.
+    public static void Answer(AndroidDialogResult result)
+    {
+        AndroidNativeDialog shown = s_shown;
+        s_shown = null;
+        if (shown != null && shown.ActionComplete != null)
+            shown.ActionComplete(result);
     }
 }
 
-public class AndroidRateUsPopUp
+public class AndroidDialog : AndroidNativeDialog
 {
-    public event Action<AndroidDialogResult> ActionComplete;
+    public static AndroidDialog Create(string title, string message)
+    {
+        Debug.Log("dialog: " + title + " - " + message);
+        return Show(new AndroidDialog());
+    }
+}
 
+public class AndroidRateUsPopUp : AndroidNativeDialog
+{
     public static AndroidRateUsPopUp Create(string title, string message, string url)
     {
         Debug.Log("dialog: " + title + " - " + message);
-        return new AndroidRateUsPopUp();
+        return Show(new AndroidRateUsPopUp());
     }
 }
 
