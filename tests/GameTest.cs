@@ -89,14 +89,20 @@ namespace Tests
             Assert.Equal("SceneLobby", Scene);
         }
 
-        // From the lobby through the countdown, into a playing run.
-        protected void ToRun()
+        // From the lobby into the game scene's start countdown.
+        protected void ToCountdown()
         {
             ToLobby();
             Run("wait 2");
             Click("m_btnStart");
             Run("wait 1.2");
             Assert.Equal("SceneGame", Scene);
+        }
+
+        // From the lobby through the countdown, into a playing run.
+        protected void ToRun()
+        {
+            ToCountdown();
             Run("wait 4.5");
             Assert.True(SceneGame.inst().IsPlaying());
         }

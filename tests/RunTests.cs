@@ -249,10 +249,7 @@ namespace Tests
         [Fact]
         public void Pause_yes_resumes_through_the_countdown_and_no_ends_the_run()
         {
-            ToLobby();
-            Run("wait 2");
-            Click("m_btnStart");
-            Run("wait 1.2");
+            ToCountdown();
             Click("ShowPage");
             Assert.False(Shown("PopupPause"));
             Run("wait 3.5");
