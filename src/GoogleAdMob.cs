@@ -189,6 +189,7 @@ public class GoogleAdMob : csSingleton<GoogleAdMob>
 		if(m_Banner != null)
 		{
             m_Banner.OnLoadedAction += onBannerLoadedAction;
+            m_Banner.OnFailedLoadingAction += onBannerLoadFailed;
             m_Banner.OnLeftApplicationAction += onBannerClick;
             m_Banner.ShowOnLoad = _bShowOnLoad;
 		}
@@ -214,6 +215,7 @@ public class GoogleAdMob : csSingleton<GoogleAdMob>
         if(m_Banner != null)
         {
             m_Banner.OnLoadedAction += onBannerLoadedAction;
+            m_Banner.OnFailedLoadingAction += onBannerLoadFailed;
             m_Banner.OnLeftApplicationAction += onBannerClick;
             m_Banner.ShowOnLoad = _bShowOnLoad;
         }

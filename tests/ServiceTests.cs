@@ -162,6 +162,16 @@ namespace Tests
                 Run("wait 0.1");
                 Assert.True(admob.IsBannerReady);
 
+                // With no network a banner fails to load; 15 s later it is made again and loads.
+                admob.DestroyBanner();
+                SA_Singleton<AndroidAdMobController>.Instance.IsNetworkReachable = false;
+                admob.CreateBanner();
+                Run("wait 0.1");
+                Assert.False(admob.IsBannerReady);
+                SA_Singleton<AndroidAdMobController>.Instance.IsNetworkReachable = true;
+                Run("wait 15.5");
+                Assert.True(admob.IsBannerReady);
+
                 UnityAds.inst().ShowRewardedAd();
                 UnityAds.inst().ShowAd();
                 Assert.Equal(new[] { true, true }, videos);

@@ -1,4 +1,5 @@
-// Stand-in for the Android native plugin (AdMob): ads load at once and show as log lines ("ad: ...").
+// Stand-in for the Android native plugin (AdMob): ads load at once and show as log lines ("ad: ...");
+// a banner fails to load while a test's own IsNetworkReachable is false.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -30,6 +31,7 @@ public interface GoogleMobileAdBanner
     bool IsOnScreen { get; }
     bool ShowOnLoad { get; set; }
     event Action<GoogleMobileAdBanner> OnLoadedAction;
+    event Action<GoogleMobileAdBanner> OnFailedLoadingAction;
     event Action<GoogleMobileAdBanner> OnLeftApplicationAction;
     void Show();
     void Hide();
@@ -43,6 +45,7 @@ public class AndroidADBanner : GoogleMobileAdBanner
     bool m_showOnLoad = true;
 
     public event Action<GoogleMobileAdBanner> OnLoadedAction;
+    public event Action<GoogleMobileAdBanner> OnFailedLoadingAction;
     public event Action<GoogleMobileAdBanner> OnLeftApplicationAction;
 
     public AndroidADBanner(int id)
@@ -55,8 +58,14 @@ public class AndroidADBanner : GoogleMobileAdBanner
     public bool IsOnScreen { get { return m_isOnScreen; } }
     public bool ShowOnLoad { get { return m_showOnLoad; } set { m_showOnLoad = value; } }
 
-    internal void Load()
+    internal void Load(bool isNetworkReachable)
     {
+        if (!isNetworkReachable)
+        {
+            if (OnFailedLoadingAction != null)
+                OnFailedLoadingAction(this);
+            return;
+        }
         m_isLoaded = true;
         if (OnLoadedAction != null)
             OnLoadedAction(this);
@@ -85,6 +94,9 @@ public class AndroidAdMobController : SA_Singleton<AndroidAdMobController>
     public event Action OnInterstitialClosed;
     public event Action OnInterstitialLeftApplication;
     public event Action<string> OnAdInAppRequest;
+
+    // Tests only (never set by the game or the example): false is a device with no network.
+    public bool IsNetworkReachable = true;
 
     string m_bannerUnitId;
     string m_interstitialUnitId;
@@ -159,6 +171,6 @@ public class AndroidAdMobController : SA_Singleton<AndroidAdMobController>
         AndroidADBanner[] banners = m_bannersToLoad.ToArray();
         m_bannersToLoad.Clear();
         foreach (AndroidADBanner banner in banners)
-            banner.Load();
+            banner.Load(IsNetworkReachable);
     }
 }
