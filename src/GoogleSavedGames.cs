@@ -128,7 +128,8 @@ public class GoogleSavedGames : csSingleton<GoogleSavedGames>
 
     /// <summary>
     /// Also called for the manager's new-save request, so it reuses the fields from the last
-    /// SaveGameData; they stay set until a save result clears them.
+    /// SaveGameData; they stay set until a save result clears them, and with none the request
+    /// saves nothing.
     /// </summary>
     private void SaveDirect()
     {
@@ -149,6 +150,11 @@ public class GoogleSavedGames : csSingleton<GoogleSavedGames>
     private void onActionNewGameSaveRequest()
     {
         Logger.Log("gsg NewGameSaveRequest");
+        if (m_SaveData == null)
+        {
+            Logger.Log("gsg data is null");
+            return;
+        }
         SaveDirect();
     }
     

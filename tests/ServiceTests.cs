@@ -122,6 +122,11 @@ namespace Tests
                 saves.SaveGameData(new byte[] { 3 }, "slot");
                 saves.LoadGameData();
                 Assert.Equal(new byte[] { 2 }, loaded.Last());
+
+                // The saved-games UI's new-save button with no data given saves nothing.
+                saves.ShowSavedGamesUI();
+                SA_Singleton<GooglePlaySavedGamesManager>.Instance.PressNewSaveButton();
+                Assert.Contains("gsg data is null", Log);
             }
             finally
             {

@@ -1,4 +1,5 @@
-// Stand-in for the Android native plugin (Play Games saved games): snapshots kept in memory.
+// Stand-in for the Android native plugin (Play Games saved games): snapshots kept in memory; the
+// saved-games UI's new-save button is pressed only by a test's own call.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -46,6 +47,7 @@ public class GooglePlaySavedGamesManager : SA_Singleton<GooglePlaySavedGamesMana
 
     List<GP_Snapshot> m_snapshots = new List<GP_Snapshot>();
     long m_lastTimestamp;
+    bool m_isAddButtonShown;
 
     // A save under a title already stored is a conflict: ActionConflict gets the stored snapshot as
     // Snapshot and the new one as ConflictingSnapshot, and the one passed to Resolve is kept; left
@@ -104,5 +106,14 @@ public class GooglePlaySavedGamesManager : SA_Singleton<GooglePlaySavedGamesMana
     public void ShowSavedGamesUI(string title, int maxNumberOfSavedGamesToShow, bool allowAddButton, bool allowDelete)
     {
         Debug.Log("saved games ui");
+        m_isAddButtonShown = allowAddButton;
+    }
+
+    // Tests only (never called by the game or the example): the user presses the new-save button
+    // of the saved-games UI shown.
+    public void PressNewSaveButton()
+    {
+        if (m_isAddButtonShown && ActionNewGameSaveRequest != null)
+            ActionNewGameSaveRequest();
     }
 }
