@@ -99,7 +99,7 @@ public class PopupCommon : MonoBehaviour
         m_popType = ePopType.Verify;
         SetButtonType(_isVerify: true);
         m_txtMsg.text = _msg;
-        // Stored here but never read in the code shown; a verify Yes closes the popup only.
+        // Read by OnBtnYes: a verify Yes then quits the application as well as closing the popup.
         m_bApplicationQuit = _isApplicationQuit;
         ActivePage();
     }
@@ -130,6 +130,8 @@ public class PopupCommon : MonoBehaviour
         switch (m_popType)
         {
         case ePopType.Verify:
+            if (m_bApplicationQuit)
+                csSingleton<GlobalData>.inst().ApplicationQuit();
             break;
         case ePopType.QuestionQuit:
             // Quit is requested before the page is deactivated.

@@ -69,6 +69,12 @@ namespace Tests
             Assert.DoesNotContain("quit", Log);
             Run("back");
             Assert.Contains("quit", Log);
+
+            // A verify popup shown to quit the application quits on Yes.
+            Log.Clear();
+            PopupCommon.inst().ShowPageVerify("message", true);
+            Run("back");
+            Assert.Contains("quit", Log);
         }
 
         [Fact]
