@@ -32,8 +32,10 @@ public class csBullet : MonoBehaviour
         gameObject.SetActive(true);
         m_tr.position = _pos;
         m_speed = _speed;
-        // Prewarms the trail by half a second so it does not start empty.
+        // Prewarms the trail by half a second so it does not start empty; Simulate leaves it
+        // paused, so it is played again.
         m_ps.Simulate(0.5f);
+        m_ps.Play();
     }
 
     void OnTriggerEnter(Collider _collider)

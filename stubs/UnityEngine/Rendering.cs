@@ -71,9 +71,10 @@ namespace UnityEngine
         public float startSize = 1f;
         public float emissionRate = 10f;
 
-        // Nothing is simulated, so emitted particles and a fast-forward have nothing to change.
+        // Nothing is simulated, so emitted particles, a fast-forward and a play have nothing to change.
         public void Emit(int count) { }
         public void Simulate(float t) { }
+        public void Play() { }
     }
 
     public class AudioSource : Behaviour
