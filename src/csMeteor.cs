@@ -58,6 +58,8 @@ public class csMeteor : csState<csMeteor.eState>
         return rot;
     }
     Color m_color;
+    // The material's red before the no-collision tint, or -1 while the meteor is not tinted.
+    float m_untintedRed = -1f;
     public void Shoot(Vector3 _pos, float _force, float _angle, float _scale, float _mass, bool _isCollision)
     {
         gameObject.SetActive(true);
@@ -74,14 +76,24 @@ public class csMeteor : csState<csMeteor.eState>
         // Rotates the upward force about z, e.g. angle 90 turns +y into -x.
         m_force = q * m_force;
 
-        // Meteors spawned without collision are tinted by forcing red to full.
+        // Meteors spawned without collision are tinted by forcing red to full; the red it had is
+        // put back when the pooled meteor is next shot with collision.
         m_move.m_collider.enabled = _isCollision;
 
         if (!_isCollision)
         {
             Color color = m_move.GetRenderer().material.color;
+            if (m_untintedRed < 0f)
+                m_untintedRed = color.r;
             color.r = 1f;
             m_move.GetRenderer().material.color = color;
+        }
+        else if (m_untintedRed >= 0f)
+        {
+            Color color = m_move.GetRenderer().material.color;
+            color.r = m_untintedRed;
+            m_move.GetRenderer().material.color = color;
+            m_untintedRed = -1f;
         }
         
 

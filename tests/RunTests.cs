@@ -119,6 +119,17 @@ namespace Tests
 
             Run("wait 2");
             Assert.Contains(live(), m => m.m_isBigSize);
+
+            // A meteor shot without collision is tinted red; shot again with collision, it has
+            // its own color back.
+            csMeteor meteor = Free(meteors, prefabs);
+            Material material = meteor.gameObject.GetComponentInChildren<Renderer>(true).material;
+            material.color = new Color(0.5f, 0.4f, 0.3f);
+            meteor.Shoot(new Vector3(0f, 40f, 0f), 0f, 0f, 1f, 1f, false);
+            Assert.Equal(1f, material.color.r);
+            meteor.SetCollision();
+            meteor.Shoot(new Vector3(0f, 40f, 0f), 0f, 0f, 1f, 1f, true);
+            Assert.Equal(0.5f, material.color.r);
         }
 
         [Fact]
