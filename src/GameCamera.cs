@@ -108,7 +108,7 @@ public class GameCamera : MonoBehaviour {
 		if (!m_isMoveZ)
 			return;
 
-		LTDescr ltscaleto = LeanTween.value(this.gameObject, 0f, 1f, 2f);
+		LTDescr ltscaleto = LeanTween.value(this.gameObject, 0f, 1f, m_moveZTime);
 		ltscaleto.setEase (LeanTweenType.easeOutQuad);
 		ltscaleto.setOnUpdate (OnTween_Value);
 
@@ -116,8 +116,8 @@ public class GameCamera : MonoBehaviour {
 
 	void OnTween_Value(float _value)
 	{
-		// Glides z from m_startZ to m_startPosition.z over 2 seconds, for example -17 to -10 with
-		// ease-out.
+		// Glides z from m_startZ to m_startPosition.z over m_moveZTime seconds, for example -17 to
+		// -10 with ease-out.
 		m_pos.z = Mathf.Lerp (m_startZ, m_startPosition.z, _value);
 		m_tr.localPosition = m_pos;
 	}

@@ -40,6 +40,7 @@ public class ItemDataMgr {
 			m_lstItemData.Add(data);
             Debug.Log(data);
 		}
+		sr.Close();
 
 		return true;
 	}

@@ -93,7 +93,8 @@ public class MeteorMgr : MonoBehaviour {
 
     private void OnDestroy()
     {
-        _inst = null;
+        if (_inst == this)
+            _inst = null;
     }
 
     private void Awake()

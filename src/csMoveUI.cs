@@ -50,9 +50,8 @@ public class csMoveUI : MonoBehaviour {
     {
         m_bScreenIn = true;
 
-        // Placed at m_posOut, then the tween from 1 to 0 takes it to m_posIn + m_posOut before
-        // easing home.
-        m_pos = m_posOut;
+        // Placed at m_posIn + m_posOut, where the tween from 1 to 0 starts before easing home.
+        m_pos = m_posIn + m_posOut;
         m_rt.anchoredPosition = m_pos;
 
         var descr = LeanTween.value(gameObject, 1.0f, 0.0f, m_moveTime);

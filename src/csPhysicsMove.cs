@@ -66,8 +66,8 @@ public class csPhysicsMove : MonoBehaviour
     public void SetScale(float _scale)
     {
         m_tr.localScale = Vector3.one * _scale;
-        // Collider radius is in local units, so m_radius does not follow the scale.
-        m_radius = m_collider.radius;
+        // Collider radius is in local units, so it is scaled to the world radius.
+        m_radius = m_collider.radius * _scale;
     }
     public void SetMove(Vector3 _pos, Vector3 _force, Vector3 _torque, float _scale, float _mass)
     {
