@@ -23,7 +23,7 @@ public class GameDefine {
     public const int CHALLENGE_OPEN_SCORE = 3000;
 
 	public const string CHALLENGE_NAME = "HARD";
-	public const string CHALLENVE_METEOR_KILL = "METEOR KILL";
+	public const string CHALLENGE_METEOR_KILL = "METEOR KILL";
 
 	public const string PKG_NAME = "com.bralaro.dodgegovr";
 #if UNITY_ANDROID

@@ -4,7 +4,7 @@ using System.Collections;
 
 public class GlobalData : csSingleton<GlobalData>
 {
-    const float DOUBLIE_TIME = 600f;    //10 분
+    const float DOUBLE_TIME = 600f;    //10 분
     [SerializeField]
     eGameMode m_eGameMode;
 
@@ -77,7 +77,7 @@ public class GlobalData : csSingleton<GlobalData>
     {
         // Admob
         csSingleton<GoogleAdMob>.inst().Startup();
-        GoogleAdMob.cbActionInterstitialClick += cbActionIntersstitialClick;
+        GoogleAdMob.cbActionInterstitialClick += cbActionInterstitialClick;
         csSingleton<GoogleAdMob>.inst().LoadInterstitialAd();
 
         // UnityAds.
@@ -92,7 +92,7 @@ public class GlobalData : csSingleton<GlobalData>
         // Unhandle Event.
         GooglePlaySystem.cbActionConnectionResultReceived -= cbActionGooglePlayConnectionResult;
         GooglePlaySystem.cbActionPlayerDisconnected -= cbActionPlayerDisconnected;
-        GoogleAdMob.cbActionInterstitialClick -= cbActionIntersstitialClick;
+        GoogleAdMob.cbActionInterstitialClick -= cbActionInterstitialClick;
         base.OnDestroy();
     }
 
@@ -108,7 +108,7 @@ public class GlobalData : csSingleton<GlobalData>
     {
     }
 
-    void cbActionIntersstitialClick()
+    void cbActionInterstitialClick()
     {
         Analytics.Send_InterstitialAds_Click();
     }
@@ -206,9 +206,9 @@ public class GlobalData : csSingleton<GlobalData>
         m_isDoublePoint = _on;
         if( m_isDoublePoint )
         {
-            m_doublePointDateTime = DateTime.Now.AddSeconds( DOUBLIE_TIME );
+            m_doublePointDateTime = DateTime.Now.AddSeconds( DOUBLE_TIME );
         }
-        SaveDoubliePoints();
+        SaveDoublePoints();
     }
 
     IEnumerator crDoublePoints()
@@ -235,7 +235,7 @@ public class GlobalData : csSingleton<GlobalData>
         return s;
     }
 
-    void SaveDoubliePoints()
+    void SaveDoublePoints()
     {
         m_bb.Clear();
         string strDateTime = HelpUtil.GetDateTimeToString( m_doublePointDateTime );

@@ -8,9 +8,9 @@ using System.Collections;
 public class GoogleAdMob : csSingleton<GoogleAdMob>
 {
     private const string BANNER_AD_UNIT_ID = "ca-app-pub-0000000000000000/0000000000";
-	private const string BANNER_INTERSTISIALS_AD_UNIT_ID = "ca-app-pub-0000000000000000/1111111111";
+	private const string INTERSTITIAL_AD_UNIT_ID = "ca-app-pub-0000000000000000/1111111111";
     
-    private bool m_IsInterstisialAdReady = false;
+    private bool m_IsInterstitialAdReady = false;
 	private GoogleMobileAdBanner m_Banner = null;
     
     /// <summary>
@@ -26,7 +26,7 @@ public class GoogleAdMob : csSingleton<GoogleAdMob>
     /// Set true on load and cleared when the ad opens, so it reports whether a loaded interstitial
     /// is waiting to be shown.
     /// </summary>
-    public bool IsInterstitialAdReady { get { return m_IsInterstisialAdReady; } }
+    public bool IsInterstitialAdReady { get { return m_IsInterstitialAdReady; } }
     public bool IsBannerReady
     {
         get
@@ -67,17 +67,17 @@ public class GoogleAdMob : csSingleton<GoogleAdMob>
 		// The controller is initialised with the banner unit before the interstitial unit and
 		// targeting are set, and before the handlers are attached.
 		SA_Singleton<AndroidAdMobController>.Instance.Init(BANNER_AD_UNIT_ID);
-		SA_Singleton<AndroidAdMobController>.Instance.SetInterstisialsUnitID(BANNER_INTERSTISIALS_AD_UNIT_ID);
+		SA_Singleton<AndroidAdMobController>.Instance.SetInterstisialsUnitID(INTERSTITIAL_AD_UNIT_ID);
 		SA_Singleton<AndroidAdMobController>.Instance.SetGender(GoogleGender.Male);
 		SA_Singleton<AndroidAdMobController>.Instance.AddKeyword("game");
 		SA_Singleton<AndroidAdMobController>.Instance.SetBirthday(1989, AndroidMonth.MARCH, 18);
 		SA_Singleton<AndroidAdMobController>.Instance.TagForChildDirectedTreatment(false);
 
-        SA_Singleton<AndroidAdMobController>.Instance.OnInterstitialLoaded += onActionInterstisialLoaded;
-        SA_Singleton<AndroidAdMobController>.Instance.OnInterstitialFailedLoading += onActionInterstisialFailedLoading;
-        SA_Singleton<AndroidAdMobController>.Instance.OnInterstitialOpened += onActionInterstisialOpened;
-        SA_Singleton<AndroidAdMobController>.Instance.OnInterstitialClosed += onActionInterstisialClosed;
-        SA_Singleton<AndroidAdMobController>.Instance.OnInterstitialLeftApplication += onActionInterstisialClick;
+        SA_Singleton<AndroidAdMobController>.Instance.OnInterstitialLoaded += onActionInterstitialLoaded;
+        SA_Singleton<AndroidAdMobController>.Instance.OnInterstitialFailedLoading += onActionInterstitialFailedLoading;
+        SA_Singleton<AndroidAdMobController>.Instance.OnInterstitialOpened += onActionInterstitialOpened;
+        SA_Singleton<AndroidAdMobController>.Instance.OnInterstitialClosed += onActionInterstitialClosed;
+        SA_Singleton<AndroidAdMobController>.Instance.OnInterstitialLeftApplication += onActionInterstitialClick;
         SA_Singleton<AndroidAdMobController>.Instance.OnAdInAppRequest += OnInAppRequest;
        
 	}
@@ -90,11 +90,11 @@ public class GoogleAdMob : csSingleton<GoogleAdMob>
     {
         if (SA_Singleton<AndroidAdMobController>.Instance)
         {
-            SA_Singleton<AndroidAdMobController>.Instance.OnInterstitialLoaded -= onActionInterstisialLoaded;
-            SA_Singleton<AndroidAdMobController>.Instance.OnInterstitialFailedLoading -= onActionInterstisialFailedLoading;
-            SA_Singleton<AndroidAdMobController>.Instance.OnInterstitialOpened -= onActionInterstisialOpened;
-            SA_Singleton<AndroidAdMobController>.Instance.OnInterstitialClosed -= onActionInterstisialClosed;
-            SA_Singleton<AndroidAdMobController>.Instance.OnInterstitialLeftApplication -= onActionInterstisialClick;
+            SA_Singleton<AndroidAdMobController>.Instance.OnInterstitialLoaded -= onActionInterstitialLoaded;
+            SA_Singleton<AndroidAdMobController>.Instance.OnInterstitialFailedLoading -= onActionInterstitialFailedLoading;
+            SA_Singleton<AndroidAdMobController>.Instance.OnInterstitialOpened -= onActionInterstitialOpened;
+            SA_Singleton<AndroidAdMobController>.Instance.OnInterstitialClosed -= onActionInterstitialClosed;
+            SA_Singleton<AndroidAdMobController>.Instance.OnInterstitialLeftApplication -= onActionInterstitialClick;
             SA_Singleton<AndroidAdMobController>.Instance.OnAdInAppRequest -= OnInAppRequest;
         }
         base.OnDestroy();
@@ -110,9 +110,9 @@ public class GoogleAdMob : csSingleton<GoogleAdMob>
         SA_Singleton<AndroidAdMobController>.Instance.RecordInAppResolution(GADInAppResolution.RESOLUTION_SUCCESS);
     }
 
-    void onActionInterstisialLoaded()
+    void onActionInterstitialLoaded()
     {
-        m_IsInterstisialAdReady = true;
+        m_IsInterstitialAdReady = true;
         Logger.Log("admob interstitial loaded");
         cbActionInterstitialLoaded();
     }
@@ -120,7 +120,7 @@ public class GoogleAdMob : csSingleton<GoogleAdMob>
     /// After a failed load the interstitial is requested again in 15 seconds, and this repeats for
     /// as long as loads keep failing.
     /// </summary>
-    void onActionInterstisialFailedLoading()
+    void onActionInterstitialFailedLoading()
     {
         Logger.Log("admob interstitial load-failed");
         cbActionInterstitialFailedLoad();
@@ -131,23 +131,23 @@ public class GoogleAdMob : csSingleton<GoogleAdMob>
         yield return new WaitForSeconds(15);
         LoadInterstitialAd();
     }
-    void onActionInterstisialOpened()
+    void onActionInterstitialOpened()
     {
         // Cleared on open rather than on close, so a shown ad is never reported as ready again.
-        m_IsInterstisialAdReady = false;
+        m_IsInterstitialAdReady = false;
         Logger.Log("admob interstitial opened");
         cbActionInterstitialOpened();
     }
     /// <summary>
     /// Closing immediately requests the next interstitial so one is ready for the following show.
     /// </summary>
-    void onActionInterstisialClosed()
+    void onActionInterstitialClosed()
     {
         Logger.Log("admob interstitial closed");
         cbActionInterstitialClosed();
         LoadInterstitialAd();
     }
-    void onActionInterstisialClick()
+    void onActionInterstitialClick()
     {
         Logger.Log("admob interstitial click");
 		cbActionInterstitialClick();

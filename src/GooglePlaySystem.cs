@@ -28,7 +28,7 @@ public class GooglePlaySystem : csSingleton<GooglePlaySystem>
     /// Each static callback starts as an empty delegate, so it can be raised without a null check.
     /// </summary>
     public static System.Action<bool> cbActionConnectionResultReceived = delegate(bool a) { };
-    public static System.Action<PackageAppInfo> cbActionPacakgeInfoLoaded = delegate(PackageAppInfo a) { };
+    public static System.Action<PackageAppInfo> cbActionPackageInfoLoaded = delegate(PackageAppInfo a) { };
     public static System.Action<bool> cbActionLeaderboardsLoaded = delegate(bool a) { };
 
     static string m_currentAccount = string.Empty;
@@ -134,18 +134,18 @@ public class GooglePlaySystem : csSingleton<GooglePlaySystem>
     public void LoadPackageInfo()
     {
         //register for package info loaded 
-         AndroidAppInfoLoader.ActionPacakgeInfoLoaded += onActionPacakgeInfoLoaded;
+         AndroidAppInfoLoader.ActionPacakgeInfoLoaded += onActionPackageInfoLoaded;
         //load package info 
         SA_Singleton<AndroidAppInfoLoader>.Instance.LoadPackageInfo();
     }
 
-    void onActionPacakgeInfoLoaded(PackageAppInfo PackageInfo)
+    void onActionPackageInfoLoaded(PackageAppInfo PackageInfo)
     {
         //unregister as we don't need it any more 
-        AndroidAppInfoLoader.ActionPacakgeInfoLoaded -= onActionPacakgeInfoLoaded;
+        AndroidAppInfoLoader.ActionPacakgeInfoLoaded -= onActionPackageInfoLoaded;
 
         Logger.Log("gps pi loaded");
-        cbActionPacakgeInfoLoaded(PackageInfo);
+        cbActionPackageInfoLoaded(PackageInfo);
     }
 
     void onActionPlayerDisconnected()
@@ -227,11 +227,11 @@ public class GooglePlaySystem : csSingleton<GooglePlaySystem>
     /// </summary>
     void onActionScoresListLoaded(GP_LeaderboardResult _result)
     {
-        GPLeaderBoard currnetLeaderboard = _result.Leaderboard;
-        if (currnetLeaderboard != null)
+        GPLeaderBoard currentLeaderboard = _result.Leaderboard;
+        if (currentLeaderboard != null)
         {
-            GPScore playerScore = currnetLeaderboard.GetCurrentPlayerScore(GPBoardTimeSpan.ALL_TIME, GPCollectionType.GLOBAL);
-            Logger.LogFormat(0, "gps scorelistloaded: id={0}, name{1}, score={2}", currnetLeaderboard.Id, currnetLeaderboard.Name, playerScore.ToString());
+            GPScore playerScore = currentLeaderboard.GetCurrentPlayerScore(GPBoardTimeSpan.ALL_TIME, GPCollectionType.GLOBAL);
+            Logger.LogFormat(0, "gps scorelistloaded: id={0}, name{1}, score={2}", currentLeaderboard.Id, currentLeaderboard.Name, playerScore.ToString());
         }
         else
         {

@@ -22,7 +22,7 @@ public class GoogleSavedGames : csSingleton<GoogleSavedGames>
     /// no saves reports null.
     /// </summary>
     public static Action<GP_Snapshot> cbActionGameDataLoadResult = _=>{ };
-    public static Action cbActionGameDataLoadFiled = () => { };
+    public static Action cbActionGameDataLoadFailed = () => { };
     public static Action<bool> cbActionGameDataSaveResult = _ => { };
 
     /// <summary>
@@ -205,14 +205,14 @@ public class GoogleSavedGames : csSingleton<GoogleSavedGames>
         }
         else
         {
-            cbActionGameDataLoadFiled();
+            cbActionGameDataLoadFailed();
         }
     }
 
     /// <summary>
     /// Declining the dialog, or any answer other than YES, is reported as a load failure.
     /// </summary>
-    private void OnSpanshotLoadDialogComplete(AndroidDialogResult res)
+    private void OnSnapshotLoadDialogComplete(AndroidDialogResult res)
     {
         switch (res)
         {
@@ -222,7 +222,7 @@ public class GoogleSavedGames : csSingleton<GoogleSavedGames>
                 break;
 
             default:
-                cbActionGameDataLoadFiled();
+                cbActionGameDataLoadFailed();
                 break;
         } // switch
     }
@@ -248,7 +248,7 @@ public class GoogleSavedGames : csSingleton<GoogleSavedGames>
         }
         else
         {
-            cbActionGameDataLoadFiled();
+            cbActionGameDataLoadFailed();
         }
     }
 

@@ -162,7 +162,7 @@ public class ItemMgr : MonoBehaviour {
 
     private void CreateEnergy()
     {
-        GameObject obj = m_poolEenergy.GetDiabledObject();
+        GameObject obj = m_poolEenergy.GetDisabledObject();
         csEnergy item = obj.GetComponent<csEnergy>();
 
         obj.SetActive(true);
@@ -204,7 +204,7 @@ public class ItemMgr : MonoBehaviour {
     {
         ObjectPool pool = m_poolScore;
 
-        GameObject obj = pool.GetDiabledObject();
+        GameObject obj = pool.GetDisabledObject();
         csItemScore comp = obj.GetComponent<csItemScore>();
 
         comp.gameObject.SetActive(true);
@@ -215,7 +215,7 @@ public class ItemMgr : MonoBehaviour {
     public void CreateItemGetEffect(Vector3 _pos)
     {
         ObjectPool pool = m_poolItemGet;
-        GameObject obj = pool.GetDiabledObject();
+        GameObject obj = pool.GetDisabledObject();
         obj.transform.position = _pos;
 
         obj.gameObject.SetActive(true);

@@ -357,7 +357,7 @@ public class MeteorMgr : MonoBehaviour {
     #region Big Meteor
     private void CreateWarning(Vector3 _pos, float _scale)
     {
-        GameObject obj = m_poolWarning.GetDiabledObject();
+        GameObject obj = m_poolWarning.GetDisabledObject();
         csWarning comp = obj.GetComponent<csWarning>();
         
         comp.Show(_pos, _scale);
@@ -418,15 +418,15 @@ public class MeteorMgr : MonoBehaviour {
 
         CreateWarning(warningPos, rand_scale);
 
-        StartCoroutine( WaitCreatebigMeteor( pool, newPos, waitTime, rand_scale ));
+        StartCoroutine( WaitCreateBigMeteor( pool, newPos, waitTime, rand_scale ));
     }
 
-    IEnumerator WaitCreatebigMeteor(ObjectPool _pool, Vector3 _pos, float _waittime, float scale)
+    IEnumerator WaitCreateBigMeteor(ObjectPool _pool, Vector3 _pos, float _waittime, float scale)
     {
         // The coroutine stops if this object is disabled, so a pending big meteor is then dropped.
         yield return new WaitForSeconds(_waittime);
 
-        GameObject obj = _pool.GetDiabledObject();
+        GameObject obj = _pool.GetDisabledObject();
         csMeteor comp = obj.GetComponent<csMeteor>();
         
         comp.m_isBigSize = true;
@@ -449,7 +449,7 @@ public class MeteorMgr : MonoBehaviour {
 
     public void CreateExplosion(Vector3 _pos, float _scale, Vector3 _velocity)
     {
-        GameObject obj = m_poolExplosion.GetDiabledObject();
+        GameObject obj = m_poolExplosion.GetDisabledObject();
         
         obj.transform.position = _pos;
 

@@ -29,7 +29,7 @@ public class MultiObjectPool
     public GameObject GetRandomObject()
     {
         ObjectPool pool = GetRandomPool();
-        return pool != null ? pool.GetDiabledObject() : null;
+        return pool != null ? pool.GetDisabledObject() : null;
     }
 
     /// <summary>
@@ -53,7 +53,7 @@ public class MultiObjectPool
             if (weight <= 0f)
                 continue;
             if (pick < weight)
-                return m_listPool[i].GetDiabledObject();
+                return m_listPool[i].GetDisabledObject();
             pick -= weight;
         }
 
@@ -61,7 +61,7 @@ public class MultiObjectPool
         for (int i = m_listPool.Count - 1; i >= 0; i--)
         {
             if (m_listWeight[i] > 0f)
-                return m_listPool[i].GetDiabledObject();
+                return m_listPool[i].GetDisabledObject();
         }
         return null;
     }

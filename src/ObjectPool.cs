@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Clones of one prefab under a parent. A clone takes the prefab's active state, when it is made and
-/// when the prefab is disabled; an inactive clone is a free one: GetDiabledObject hands it out and
+/// when the prefab is disabled; an inactive clone is a free one: GetDisabledObject hands it out and
 /// the caller activates it.
 /// </summary>
 [System.Serializable]
@@ -37,7 +37,7 @@ public class ObjectPool
     /// <summary>
     /// A free (inactive) clone; when none is free a new one is added to the pool.
     /// </summary>
-    public GameObject GetDiabledObject()
+    public GameObject GetDisabledObject()
     {
         // Clones destroyed with their parent are dropped.
         m_listObject.RemoveAll(go => go == null);

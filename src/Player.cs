@@ -180,7 +180,7 @@ public class Player : csState<Player.eState>
         // set bullet
         m_prefabBullet.gameObject.SetActive(false);
         // The prefab is deactivated before pooling so clones start inactive and count as free for
-        // GetDiabledObject.
+        // GetDisabledObject.
         m_poolBullet = new ObjectPool(m_prefabBullet.gameObject, m_bulletParent);
         m_poolBullet.CloneObjects(3);
 
@@ -977,7 +977,7 @@ public class Player : csState<Player.eState>
                     if(time >= m_fFireTime)
                     {
                         SoundObj.inst().PlaySound(eSounds.Game_PhotonLaser);
-                        GameObject bulletobj = m_poolBullet.GetDiabledObject();
+                        GameObject bulletobj = m_poolBullet.GetDisabledObject();
                         csBullet csbullet = bulletobj.GetComponent<csBullet>();
                         Vector3 startpos = m_ship.m_gunMuzzle.transform.position;
                         csbullet.Shoot(startpos, m_fBulletSpeed);

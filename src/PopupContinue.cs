@@ -65,16 +65,16 @@ public class PopupContinue : MonoBehaviour
     {
         // Subscribed only while the page is visible, so an ad finishing later cannot close a popup
         // that is not shown.
-        UnityAds.cbAciotnShowResult += OnVideoEnd;
-        GoogleAdMob.cbActionInterstitialClosed += cbActionIntersstitialClosed;
+        UnityAds.cbActionShowResult += OnVideoEnd;
+        GoogleAdMob.cbActionInterstitialClosed += cbActionInterstitialClosed;
         BackKeyScript.GetManager().SetBack(gameObject, false);
         gameObject.SetActive(true);
     }
 
     private void InactivePage()
     {
-        UnityAds.cbAciotnShowResult -= OnVideoEnd;
-        GoogleAdMob.cbActionInterstitialClosed -= cbActionIntersstitialClosed;
+        UnityAds.cbActionShowResult -= OnVideoEnd;
+        GoogleAdMob.cbActionInterstitialClosed -= cbActionInterstitialClosed;
         gameObject.SetActive(false);
         BackKeyScript.GetManager().Restore(gameObject);
     }
@@ -261,7 +261,7 @@ public class PopupContinue : MonoBehaviour
         Close(false);
     }
 
-    void cbActionIntersstitialClosed()
+    void cbActionInterstitialClosed()
     {
         Close(true);
     }

@@ -94,7 +94,7 @@ public class SceneLobby : MonoBehaviour
         if (!csSingleton<UnityAds>.inst().IsReadyRewardedAd())
             return;
 
-        UnityAds.cbAciotnShowResult += cbActionShowResult;
+        UnityAds.cbActionShowResult += cbActionShowResult;
         csSingleton<UnityAds>.inst().ShowRewardedAd();
     }
 
@@ -140,7 +140,7 @@ public class SceneLobby : MonoBehaviour
     /// </summary>
     void cbActionShowResult(bool _isSuccess)
     {
-        UnityAds.cbAciotnShowResult -= cbActionShowResult;
+        UnityAds.cbActionShowResult -= cbActionShowResult;
 
         if(_isSuccess)
         {

@@ -30,9 +30,9 @@ public class SceneLogin : csState<SceneLogin.eState>
 
 	void OnDestroy() {
 		GooglePlaySystem.cbActionConnectionResultReceived -= cbActionGooglePlayConnectionResult;
-		GooglePlaySystem.cbActionPacakgeInfoLoaded -= cbActionPackageInfoLoaded;
-		UnityAds.cbAciotnShowResult -= OnVideoEnd;
-		GoogleAdMob.cbActionInterstitialClosed -= cbActionIntersstitialClosed;
+		GooglePlaySystem.cbActionPackageInfoLoaded -= cbActionPackageInfoLoaded;
+		UnityAds.cbActionShowResult -= OnVideoEnd;
+		GoogleAdMob.cbActionInterstitialClosed -= cbActionInterstitialClosed;
 		
 		_inst = null;
 	}
@@ -43,9 +43,9 @@ public class SceneLogin : csState<SceneLogin.eState>
 		GlobalData.inst().Startup();
 
 		GooglePlaySystem.cbActionConnectionResultReceived += cbActionGooglePlayConnectionResult;
-		GooglePlaySystem.cbActionPacakgeInfoLoaded += cbActionPackageInfoLoaded;
-		UnityAds.cbAciotnShowResult += OnVideoEnd;
-		GoogleAdMob.cbActionInterstitialClosed += cbActionIntersstitialClosed;
+		GooglePlaySystem.cbActionPackageInfoLoaded += cbActionPackageInfoLoaded;
+		UnityAds.cbActionShowResult += OnVideoEnd;
+		GoogleAdMob.cbActionInterstitialClosed += cbActionInterstitialClosed;
 
 		BackKeyScript.GetManager().Reset();
 
@@ -156,7 +156,7 @@ public class SceneLogin : csState<SceneLogin.eState>
 		SetState(eState.ConnectGoogle);
 	}
 
-	void cbActionIntersstitialClosed() {
+	void cbActionInterstitialClosed() {
 		SetState(eState.WaitForStart);
 	}
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 
 /// <summary>
-/// Persistent wrapper around Unity Ads; every outcome is reported through cbAciotnShowResult.
+/// Persistent wrapper around Unity Ads; every outcome is reported through cbActionShowResult.
 /// </summary>
 public class UnityAds : csSingleton<UnityAds> {
 	const string strReward = "rewardedVideo";
@@ -12,7 +12,7 @@ public class UnityAds : csSingleton<UnityAds> {
 	/// <summary>
 	/// Starts as an empty delegate, so invoking it with no subscribers does not throw.
 	/// </summary>
-	public static System.Action<bool> cbAciotnShowResult = (bool a) => {};
+	public static System.Action<bool> cbActionShowResult = (bool a) => {};
 
 	public override void Startup()
 	{
@@ -73,18 +73,18 @@ public class UnityAds : csSingleton<UnityAds> {
 		case ShowResult.Finished:
 			Debug.Log ("unityAd was successfully shown.");
 			Analytics.Send_UnityAds_Finish();
-			cbAciotnShowResult(true);
+			cbActionShowResult(true);
 			break;
 		// Skipped counts as unsuccessful, the same as Failed.
 		case ShowResult.Skipped:
 			Debug.Log ("unityAd was skipped before reaching the end.");
 			Analytics.Send_UnityAds_Skip();
-			cbAciotnShowResult(false);
+			cbActionShowResult(false);
 			break;
 		case ShowResult.Failed:
 			Debug.LogError ("unityAd failed to be shown.");
 			Analytics.Send_UnityAds_Fail();
-			cbAciotnShowResult(false);
+			cbActionShowResult(false);
 			break;
 		}
 	}

@@ -85,14 +85,14 @@ namespace Tests
             pool.DisablePrefab();
             Assert.False(prefab.activeSelf);
 
-            GameObject first = pool.GetDiabledObject();
+            GameObject first = pool.GetDisabledObject();
             Assert.False(first.activeSelf);
-            Assert.Same(first, pool.GetDiabledObject());
+            Assert.Same(first, pool.GetDisabledObject());
             first.SetActive(true);
-            GameObject second = pool.GetDiabledObject();
+            GameObject second = pool.GetDisabledObject();
             Assert.NotSame(first, second);
             second.SetActive(true);
-            GameObject third = pool.GetDiabledObject();
+            GameObject third = pool.GetDisabledObject();
             Assert.False(third.activeSelf);
             Assert.Equal(3, parent.transform.childCount);
             Assert.Equal("prefab", third.name);

@@ -144,7 +144,7 @@ namespace Tests
             Action<bool> onVideo = videos.Add;
             GoogleAdMob.cbActionInterstitialOpened += onOpened;
             GoogleAdMob.cbActionInterstitialClosed += onClosed;
-            UnityAds.cbAciotnShowResult += onVideo;
+            UnityAds.cbActionShowResult += onVideo;
             try
             {
                 Run("wait 0.1");
@@ -186,7 +186,7 @@ namespace Tests
             {
                 GoogleAdMob.cbActionInterstitialOpened -= onOpened;
                 GoogleAdMob.cbActionInterstitialClosed -= onClosed;
-                UnityAds.cbAciotnShowResult -= onVideo;
+                UnityAds.cbActionShowResult -= onVideo;
             }
         }
 
