@@ -20,7 +20,7 @@ public class LevelScale
         float maxScale = Mathf.Lerp(maxScaleBegin, maxScaleEnd, level);
         
         // The float Random.Range may return either end of the range.
-        float rand_time = Random.Range(minScale, maxScale);
-        return rand_time;
+        float rand_scale = Random.Range(minScale, maxScale);
+        return rand_scale;
     }
 }

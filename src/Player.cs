@@ -895,14 +895,14 @@ public class Player : csState<Player.eState>
 
         // The head must roll past 5 degrees either way to steer. Rolling toward negative Z steers
         // right.
-        float roleftxMax = 5f;
-        float rortxRax = 5f;
+        float rollRightMax = 5f;
+        float rollLeftMax = 5f;
         
-        if (rotZ < -roleftxMax)
+        if (rotZ < -rollRightMax)
         {
             SetDirHorz(1f);
         }
-        else if (rotZ > rortxRax)
+        else if (rotZ > rollLeftMax)
         {
             SetDirHorz(-1f);
         }

@@ -101,8 +101,8 @@ public class ShipSelect : MonoBehaviour
             var path = ShipInfoMgr.inst().GetShipPath(i);
 
             var shipgo = HelpUtil.LoadResourceGameObject(path, true);
-            var _shipgo = HelpUtil.CloneGameObject(shipgo, null);
-            if (shipgo != null && _shipgo != null)
+            var shipClone = HelpUtil.CloneGameObject(shipgo, null);
+            if (shipgo != null && shipClone != null)
             {
                 var newparent = HelpUtil.CloneGameObject(m_prefabShipParent.gameObject, gameObject);
 
@@ -110,7 +110,7 @@ public class ShipSelect : MonoBehaviour
                 newparent.name = pname;
                 var script = newparent.GetComponent<csLobbyShip>();
 
-                var t = _shipgo.transform;
+                var t = shipClone.transform;
                 t.SetParent(newparent.transform, false);
 
                 t.localPosition = Vector3.zero;
@@ -309,9 +309,9 @@ public class ShipSelect : MonoBehaviour
 
         // Stats are the ship minimum plus a value from spent points; gauges show minimum, current
         // and ship maximum.
-        float horzAccelHalf = shipData.refShipInfo.m_minHorzAccel;
-        float horzSpeedHalf = shipData.refShipInfo.m_minHorzSpeed;
-        int hpHalf = shipData.refShipInfo.m_minHp;
+        float horzAccelMin = shipData.refShipInfo.m_minHorzAccel;
+        float horzSpeedMin = shipData.refShipInfo.m_minHorzSpeed;
+        int hpMin = shipData.refShipInfo.m_minHp;
 
         float horzAccelMax = shipData.refShipInfo.m_maxHorzAccel;
         float horzSpeedMax = shipData.refShipInfo.m_maxHorzSpeed;
@@ -323,38 +323,38 @@ public class ShipSelect : MonoBehaviour
 
         float minSpeedValue = shipData.refShipInfo.m_fSpeed;
 
-        float horzAccelCurr = horzAccelHalf + horzAccelValue;
-        float horzSpeedCurr = horzSpeedHalf + horzSpeedValue;
-        int hpCurr = hpHalf + hpValue;
+        float horzAccelCurr = horzAccelMin + horzAccelValue;
+        float horzSpeedCurr = horzSpeedMin + horzSpeedValue;
+        int hpCurr = hpMin + hpValue;
 
 
         // All gauges share this pixel width, scaled by the largest value across every ship.
         // Example: maxHp 500 gives 0.496 px per HP, so 300 HP draws 148.8 px.
-        float guigeWidth = 248.0f;
+        float gaugeWidth = 248.0f;
 
         float maxSpeed = ShipInfoMgr.inst().maxSpeed;
         float maxHorzAccel = ShipInfoMgr.inst().maxHorzAccel;
         float maxHorzSpeed = ShipInfoMgr.inst().maxHorzSpeed;
         float maxHp = ShipInfoMgr.inst().maxHp;
 
-        float speedPerUnit = guigeWidth / maxSpeed;
-        float horzAccelPerUnit = guigeWidth / maxHorzAccel;
-        float horzSpeedPerUnit = guigeWidth / maxHorzSpeed;
-        float hpPerUnit = guigeWidth / maxHp;
+        float speedPerUnit = gaugeWidth / maxSpeed;
+        float horzAccelPerUnit = gaugeWidth / maxHorzAccel;
+        float horzSpeedPerUnit = gaugeWidth / maxHorzSpeed;
+        float hpPerUnit = gaugeWidth / maxHp;
         SetGaugeSize(null, 0,
                             m_imgSpeedMin, speedPerUnit * minSpeedValue,
-                            m_imgSpeedMax, guigeWidth);
+                            m_imgSpeedMax, gaugeWidth);
 
         SetGaugeSize(m_imgHorzAccelUpgrade, horzAccelCurr * horzAccelPerUnit, 
-                            m_imgHorzAccelMin, horzAccelHalf * horzAccelPerUnit,
+                            m_imgHorzAccelMin, horzAccelMin * horzAccelPerUnit,
                             m_imgHorzAccelMax, horzAccelMax * horzAccelPerUnit);
 
         SetGaugeSize(m_imgHorzSpeedUpgrade,horzSpeedCurr * horzSpeedPerUnit, 
-                            m_imgHorzSpeedMin, horzSpeedHalf * horzSpeedPerUnit,
+                            m_imgHorzSpeedMin, horzSpeedMin * horzSpeedPerUnit,
                             m_imgHorzSpeedMax, horzSpeedMax * horzSpeedPerUnit);
 
         SetGaugeSize(m_imgHpUpgrade, hpCurr * hpPerUnit, 
-                            m_imgHpMin, hpHalf * hpPerUnit,
+                            m_imgHpMin, hpMin * hpPerUnit,
                             m_imgHpMax, hpMax * hpPerUnit);
 
         m_txtSpeedValue.text = string.Empty;

@@ -60,18 +60,18 @@ public class csEnergy : MonoBehaviour
 
     void StartTween()
     {
-        LTDescr a;
+        LTDescr descr;
         if (m_ScaleUp)
         {
-            a = LeanTween.value(m_trHp.gameObject, 1.0f, 1.2f, 0.5f);
+            descr = LeanTween.value(m_trHp.gameObject, 1.0f, 1.2f, 0.5f);
         }
         else 
         {
-            a = LeanTween.value(m_trHp.gameObject, 1.2f, 1.0f, 0.3f);
+            descr = LeanTween.value(m_trHp.gameObject, 1.2f, 1.0f, 0.3f);
         }
-        a.setOnUpdate(OnTween_Value);
-        a.setEase(LeanTweenType.easeInOutQuad);
-        a.setOnComplete(OnTween_Complete);
+        descr.setOnUpdate(OnTween_Value);
+        descr.setEase(LeanTweenType.easeInOutQuad);
+        descr.setOnComplete(OnTween_Complete);
     }
 
     void LateUpdate()

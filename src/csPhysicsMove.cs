@@ -78,8 +78,8 @@ public class csPhysicsMove : MonoBehaviour
         m_tr.position = _pos;
         SetScale(m_scale);
 
-        LTDescr a = LeanTween.value(gameObject, m_scale, m_shotScale, 3f);
-        a.setOnUpdate(OnTweenScale);
+        LTDescr descr = LeanTween.value(gameObject, m_scale, m_shotScale, 3f);
+        descr.setOnUpdate(OnTweenScale);
 
         // A negative mass leaves the current mass untouched.
         if (_mass >= 0)
