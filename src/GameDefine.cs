@@ -47,7 +47,7 @@ public class GameDefine {
 
     private static long GetScoreOnSeconds(long _seconds)
     {
-        long score = (long)(10 * _seconds);
+        long score = (long)(STD_SCORE_ON_SEC * _seconds);
         return score;
     }
 

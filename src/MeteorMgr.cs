@@ -487,7 +487,7 @@ public class MeteorMgr : MonoBehaviour {
             {
                 // In normal mode at a score of 500 or less, every stream waits an extra 5 seconds.
                 // Otherwise the small timer stays 0 and fires on the next check.
-                if(Player.inst().Score <= 500     )
+                if(Player.inst().Score <= GameDefine.EASY_START_SCORE)
                 {
                     waitingTime += 5f;
                     SetNextGenSmallTime(waitingTime);

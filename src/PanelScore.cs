@@ -50,7 +50,7 @@ public class PanelScore : MonoBehaviour {
 		SetPointText(0);
 		StartCoroutine(crPlayTime());
 
-		m_txtChallenge.text = "HARD";
+		m_txtChallenge.text = GameDefine.CHALLENGE_NAME;
 
 		// A positive tutorial flag hides every score panel and skips FPS setup, so the counter
 		// stays off for the whole tutorial run.

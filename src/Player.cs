@@ -250,12 +250,12 @@ public class Player : csState<Player.eState>
         switch (csSingleton<GlobalData>.inst().GameMode)
         {
             case eGameMode.Hard:
-                // Both modes use the same divisor; the score reaches level 1 at 18000.
-                level = m_score / 18000f;
+                // Both modes' divisors are 18000, so the score reaches level 1 at 18000.
+                level = m_score / GameDefine.CHALLENGE_MAX_LEVEL_SCORE;
                 break;
 
             default:
-                level = m_score / 18000f;
+                level = m_score / GameDefine.MAX_LEVEL_SCORE;
                 break;
         }
         if(level > 1f)
@@ -331,7 +331,7 @@ public class Player : csState<Player.eState>
         if (IsAlive())
         {
             float boundx = GameCamera.inst().GetWorldBoundX(0f);
-            boundx *= 0.5f;
+            boundx *= GameDefine.PLAYERSHIP_BOUND_RATE;
             // Only the second test matters, since being past the bound already implies being
             // inside bound plus radius. The world width is halved before clamping.
             if ((pos.x < (boundx + m_ship.m_radius)) && (pos.x < boundx))
@@ -342,7 +342,7 @@ public class Player : csState<Player.eState>
             }
 
             boundx = GameCamera.inst().GetWorldBoundX(1f);
-            boundx *= 0.5f;
+            boundx *= GameDefine.PLAYERSHIP_BOUND_RATE;
             if ((pos.x > (boundx - (m_ship.m_radius))) && (pos.x > boundx))
             {
                 pos.x = boundx;
@@ -352,7 +352,7 @@ public class Player : csState<Player.eState>
 
             // vert
             float boundy = GameCamera.inst().GetWorldBoundZ(0f);
-            boundy *= 0.5f;
+            boundy *= GameDefine.PLAYERSHIP_BOUND_RATE;
             if ((pos.z < (boundy + (m_ship.m_radius))) && (pos.z < boundy))
             {
                 pos.z = boundy;
@@ -361,7 +361,7 @@ public class Player : csState<Player.eState>
             }
 
             boundy = GameCamera.inst().GetWorldBoundZ(1f);
-            boundy *= 0.5f;
+            boundy *= GameDefine.PLAYERSHIP_BOUND_RATE;
             if ((pos.z > (boundy - (m_ship.m_radius))) && (pos.z > boundy))
             {
                 pos.z = boundy;
@@ -744,7 +744,7 @@ public class Player : csState<Player.eState>
     {
         switch (_collider.tag)
         {
-            case "ITEM":
+            case GameDefine.TAG_ITEM:
                 {
                     if (!IsAlive())
                     {
@@ -769,7 +769,7 @@ public class Player : csState<Player.eState>
                 }
                 break;
 
-            case "ENERGY":
+            case GameDefine.TAG_ENERGY:
                 {
                     if (!IsAlive())
                     {
@@ -819,7 +819,7 @@ public class Player : csState<Player.eState>
                 }
                 break;
 
-            case "BOMB":
+            case GameDefine.TAG_BOMB:
                 {
                     if (!IsAlive())
                     {
@@ -989,8 +989,7 @@ public class Player : csState<Player.eState>
                 {
                     // Score grows 10 points per second per unit of ship speed. The HUD updates
                     // only when the integer part changes.
-                    float magic = 10f;
-                    float time_speed = m_currShipData.refShipInfo.m_fSpeed * magic;
+                    float time_speed = m_currShipData.refShipInfo.m_fSpeed * GameDefine.STD_SCORE_ON_SEC;
                     float deltascore = time_speed * deltaTime;
 
                     long oldscore = (long)m_score;

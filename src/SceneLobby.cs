@@ -110,7 +110,7 @@ public class SceneLobby : MonoBehaviour
         {
             bCheck = false;
         }
-        if (PlayerData.inst().m_bestScore < 3000)
+        if (PlayerData.inst().m_bestScore < GameDefine.CHALLENGE_OPEN_SCORE)
         {
             m_tglChallenge.isOn = false;
             bCheck = false;

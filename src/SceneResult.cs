@@ -66,7 +66,7 @@ public class SceneResult : MonoBehaviour {
 			m_panelChallenge.SetActive(true);
 
 			m_txtChallengeScoreName.text = "HARD SCORE";
-			m_txtChallengeMeteorKillName.text = "METEOR KILL";
+			m_txtChallengeMeteorKillName.text = GameDefine.CHALLENGE_METEOR_KILL;
 			var cscore = GlobalData.inst().m_resultScore;
 			m_txtChallengeScore.text = cscore.ToString();
 			var meteor = GlobalData.inst().m_resultMeteorKill;

@@ -368,7 +368,6 @@ public class ShipSelect : MonoBehaviour
         int upPointHorzAccel = 0;
         int upPointHorzSpeed = 0;
         int upPointHp = 0;
-        // Costs here, 10, 40 and 150, must match the ones charged in the upgrade handlers.
         if (horzAccelCurr >= shipData.refShipInfo.m_maxHorzAccel)
         {
             m_txtUpgradeAccelBtn.text = "MAX";
@@ -376,7 +375,7 @@ public class ShipSelect : MonoBehaviour
         }
         else
         {
-            upPointHorzAccel = 10;
+            upPointHorzAccel = ShipInfoMgr.AccelUpgradePrice;
             m_txtUpgradeAccelBtn.text = string.Format("<color=#ffff00>{0}</color>", upPointHorzAccel);
 
             if (upPointHorzAccel > currentPoint)
@@ -393,7 +392,7 @@ public class ShipSelect : MonoBehaviour
         else
         {
 
-            upPointHorzSpeed = 40;
+            upPointHorzSpeed = ShipInfoMgr.SpeedUpgradePrice;
             m_txtUpgradeSpeedBtn.text = string.Format("<color=#ffff00>{0}</color>", upPointHorzSpeed);
             if (upPointHorzSpeed > currentPoint)
                 m_btnUpgradeSpeed.interactable = false;
@@ -410,7 +409,7 @@ public class ShipSelect : MonoBehaviour
         else
         {
 
-            upPointHp = 150;
+            upPointHp = ShipInfoMgr.HpUpgradePrice;
             m_txtUpgradeHpBtn.text = string.Format("<color=#ffff00>{0}</color>", upPointHp);
             if (upPointHp > currentPoint)
                 m_btnUpgradeHp.interactable = false;
@@ -575,7 +574,7 @@ public class ShipSelect : MonoBehaviour
         if (horzAccelPoint + shipData.refShipInfo.m_minHorzAccel > shipData.refShipInfo.m_maxHorzAccel)
             return;
 
-        int upPoint = 10;
+        int upPoint = ShipInfoMgr.AccelUpgradePrice;
         if (upPoint > PlayerData.inst().m_upgradePoint)
             return;
 
@@ -595,7 +594,7 @@ public class ShipSelect : MonoBehaviour
         if (horzSpeedPoint + shipData.refShipInfo.m_minHorzSpeed > shipData.refShipInfo.m_maxHorzSpeed)
             return;
 
-        int upPoint = 40;
+        int upPoint = ShipInfoMgr.SpeedUpgradePrice;
         if (upPoint > PlayerData.inst().m_upgradePoint)
             return;
 
@@ -615,7 +614,7 @@ public class ShipSelect : MonoBehaviour
         if (hpPoint + shipData.refShipInfo.m_minHp > shipData.refShipInfo.m_maxHp)
             return;
 
-        int upPoint = 150;
+        int upPoint = ShipInfoMgr.HpUpgradePrice;
         if (upPoint > PlayerData.inst().m_upgradePoint)
             return;
 

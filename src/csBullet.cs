@@ -42,7 +42,7 @@ public class csBullet : MonoBehaviour
     {
         switch (_collider.tag)
         {
-            case "BOMB":
+            case GameDefine.TAG_BOMB:
                 csMeteor meteor = _collider.gameObject.GetComponentInParent<csMeteor>();
                 if (meteor == null)
                 {

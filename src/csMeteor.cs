@@ -129,20 +129,20 @@ public class csMeteor : csState<csMeteor.eState>
         Collider c = _collision.collider;
         switch (c.tag)
         {
-            case "BOMB":
+            case GameDefine.TAG_BOMB:
                 int sound = Random.Range(0, 100);
                 int add_snd = 0;
                 if (sound < 50)
                 {
                     add_snd = 1;
                 }
-                // Picks sound 15 or 16 at even odds by casting to eSounds, so that enum's order
-                // must be kept.
-                int key = 15 + add_snd;
+                // Picks one of the two meteor collision sounds at even odds; in eSounds the second
+                // must stay right after the first.
+                int key = (int)eSounds.Game_Meteor_Collision_1 + add_snd;
                 SoundObj.inst().PlaySound((eSounds)key);
                 break;
-            case "ITEM":
-            case "ENERGY":
+            case GameDefine.TAG_ITEM:
+            case GameDefine.TAG_ENERGY:
                 SoundObj.inst().PlaySound(eSounds.Game_Meteor_Collision_Items);
                 break;
         }        

@@ -1,6 +1,6 @@
 /// <summary>
-/// Each member's name is the name of its AudioSource object under SoundObj. csMeteor plays 15 or 16
-/// by number, so the two meteor collision sounds must stay there.
+/// Each member's name is the name of its AudioSource object under SoundObj. csMeteor plays the
+/// second meteor collision sound as the one after the first, so the two must stay together.
 /// </summary>
 public enum eSounds
 {
