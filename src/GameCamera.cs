@@ -82,14 +82,13 @@ public class GameCamera : MonoBehaviour {
 
         m_tr = GetComponent<Transform>();
 
-        GameWidth = (float)Screen.width;
-        GameHeight = (float)Screen.height;
+        GameWidth = Screen.width;
+        GameHeight = Screen.height;
 
         // GameWidth equals Screen.width just above, so this margin is always 0.
-        HorzMargin = ((float)Screen.width - GameWidth) / 2f;
+        HorzMargin = (Screen.width - GameWidth) / 2f;
  
         m_cam = GetComponent<Camera>();
-        float _cam_trans_z = -m_cam.transform.localPosition.z;
         if (m_originalAspect)
         {
             m_cam.aspect = 1920f / 1080f;

@@ -124,14 +124,12 @@ public class GlobalData : csSingleton<GlobalData>
         m_resultMeteorKill = player.MeteorKill;
 
         long scoreDiff = m_resultScore - player.StartScore;
-        int continueCount = PopupContinue.inst().m_continueCount;
         int playSeconds = player.PlayTimeSeconds;
 
         PlayerData.inst().m_totalPlaySeconds += playSeconds;
 
         Logger.Log("play totalplaytime: " + PlayerData.inst().m_totalPlaySeconds);
 
-        long oldStdScore = m_resultScore / GameDefine.GetScoreOnStdSeconds();
         long diffStdScore = scoreDiff / GameDefine.GetScoreOnStdSeconds();
 
         switch( csSingleton<GlobalData>.inst().GameMode )
@@ -146,7 +144,6 @@ public class GlobalData : csSingleton<GlobalData>
 				    {
 				    }
 
-				    int selectedShip = PlayerData.inst().m_selectedShip;
 				    if( m_resultScore > PlayerData.inst().m_bestScore )
 				    {
 					    PlayerData.inst().m_bestScore = m_resultScore;

@@ -91,11 +91,7 @@ public class GoogleAchievementSystem : csSingleton<GoogleAchievementSystem>
 
     void onActionAchievementUpdated(GP_AchievementResult _result)
     {
-        string response = _result.Response.ToString();
-
         string achievementid = _result.achievementId;
-
-        GPAchievement data = SA_Singleton<GooglePlayManager>.Instance.GetAchievement(achievementid);
 
         if (_result.IsSucceeded)
         {

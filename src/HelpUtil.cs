@@ -39,7 +39,7 @@ public static class HelpUtil
         if (_prefab == null)
             return null;
 
-        GameObject go = (GameObject)UnityEngine.Object.Instantiate(_prefab);
+        GameObject go = UnityEngine.Object.Instantiate(_prefab);
         go.name = _prefab.name;
         if (_parent != null)
             go.transform.SetParent(_parent.transform, false);

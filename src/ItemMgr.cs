@@ -202,9 +202,7 @@ public class ItemMgr : MonoBehaviour {
 
     public void CreateItemScore(Vector3 _pos, int _score)
     {
-        ObjectPool pool = m_poolScore;
-
-        GameObject obj = pool.GetDisabledObject();
+        GameObject obj = m_poolScore.GetDisabledObject();
         csItemScore comp = obj.GetComponent<csItemScore>();
 
         comp.gameObject.SetActive(true);
@@ -214,8 +212,7 @@ public class ItemMgr : MonoBehaviour {
 
     public void CreateItemGetEffect(Vector3 _pos)
     {
-        ObjectPool pool = m_poolItemGet;
-        GameObject obj = pool.GetDisabledObject();
+        GameObject obj = m_poolItemGet.GetDisabledObject();
         obj.transform.position = _pos;
 
         obj.gameObject.SetActive(true);
@@ -229,7 +226,6 @@ public class ItemMgr : MonoBehaviour {
             return;
 
         float currTime = Time.time;
-        float deltaTime = Time.deltaTime;
 
         if (!m_isGenItem && currTime > m_onItemGenTime)
         {

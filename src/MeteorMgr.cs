@@ -258,12 +258,10 @@ public class MeteorMgr : MonoBehaviour {
         
         float min_gen_x = GameCamera.inst().GetWorldBoundX(0) + meteorRadius;
         float max_gen_x = GameCamera.inst().GetWorldBoundX(1) - meteorRadius;
-        float min_creat_height = minCreateHeight;
-        float max_creat_height = maxCreateHeight;
 
         float x_pos = Random.Range(min_gen_x, max_gen_x);
 
-        float z_pos = Random.Range(min_creat_height, max_creat_height);
+        float z_pos = Random.Range(minCreateHeight, maxCreateHeight);
         Vector3 newPos = meteor.transform.position;
         newPos.y  = m_tr.position.y;
         newPos.x = x_pos;
@@ -339,8 +337,6 @@ public class MeteorMgr : MonoBehaviour {
             csMeteor meteor = GetActiveSmallMeteor();
 
             float rand_scale = m_currMeteors.m_smallScale.GetValue();
-            
-            float meteorRadius = meteor.m_move.m_radius * rand_scale;
 
             float z_pos = Random.Range(minCreateHeight, maxCreateHeight);
             Vector3 newPos = meteor.transform.position;
@@ -473,8 +469,6 @@ public class MeteorMgr : MonoBehaviour {
         if (!SceneGame.inst().IsPlaying())
             return;
 
-        bool bHardMode = csSingleton<GlobalData>.inst().GameMode == eGameMode.Hard;
-        
         // Initial timers are set on the first playing frame, not in Start, so the delay counts
         // from when play begins.
         if(!bStart)

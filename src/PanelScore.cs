@@ -180,7 +180,7 @@ public class PanelScore : MonoBehaviour {
 			int frames = Time.frameCount - frameCount;
 			// Frames counted since the last sample, scaled to one second: 61 frames over 1.02 s
 			// gives 59.
-			int fps = (int)((float)frames * rate);
+			int fps = (int)(frames * rate);
 
 			SetFpsText(fps);
 

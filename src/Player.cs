@@ -170,7 +170,7 @@ public class Player : csState<Player.eState>
         int selship = PlayerData.inst().m_selectedShip;
         string shippath = ShipInfoMgr.inst().GetShipPath(selship);
         GameObject objship = HelpUtil.LoadResourceGameObject(shippath, true);
-        GameObject objshipClone = HelpUtil.CloneGameObject(objship, gameObject);
+        HelpUtil.CloneGameObject(objship, gameObject);
         // The ship is looked up among children rather than taken from the clone, so the player
         // object must hold exactly one csShip.
         m_ship = m_tr.GetComponentInChildren<csShip>();
@@ -619,9 +619,6 @@ public class Player : csState<Player.eState>
     {
         int pageCount = PopupContinue.inst().m_continueCount;
 
-        // Computed but never read.
-        long scoreForPlaySecond = (long)m_score / GameDefine.GetScoreOnStdSeconds();
-
         if(_continue)
         {
             switch(pageCount)
@@ -715,7 +712,7 @@ public class Player : csState<Player.eState>
             Fires_OnOff(true);
         }
 
-        SetQuake(true, _damage * 0.15f, (float)_damage);
+        SetQuake(true, _damage * 0.15f, _damage);
         SetInvincible(true, 1.5f, true);
     }
 
@@ -889,8 +886,6 @@ public class Player : csState<Player.eState>
             return;
         }
 
-        float rotY = CardboardHead.inst().m_rotY;
-        float rotX = CardboardHead.inst().m_rotX;
         float rotZ = CardboardHead.inst().m_rotZ;
 
         // The head must roll past 5 degrees either way to steer. Rolling toward negative Z steers

@@ -101,9 +101,6 @@ public class SceneResult : MonoBehaviour {
 		case eGameMode.Hard:
 			break;
 		default:
-			// Integer division by GameDefine.GetScoreOnStdSeconds(); the result is not used
-			// further here.
-			long lchall = GlobalData.inst().m_resultScore / GameDefine.GetScoreOnStdSeconds();
 			// Player data is saved only on replay in non-Hard modes; closing to the lobby does not
 			// save here.
 			PlayerData.inst().SaveData();
@@ -118,7 +115,6 @@ public class SceneResult : MonoBehaviour {
 		case eGameMode.Hard:
 			break;
 		default:
-			long lchall = GlobalData.inst().m_resultScore / GameDefine.GetScoreOnStdSeconds();
 			break;
 		}
 		SceneMgr.inst().LoadScene(eScene.SceneLobby);

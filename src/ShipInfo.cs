@@ -47,7 +47,7 @@ public class ShipInfo {
 	public int GetHpMaxPoints() {
 		int iGap = m_maxHp - m_minHp;
 		int iValue = ShipInfoMgr.GetHpPointValue(1);
-		return (int)(iGap / iValue);
+		return iGap / iValue;
 	}
 }
 

@@ -363,8 +363,7 @@ public class ShipSelect : MonoBehaviour
         m_txtHpValue.text = string.Format("+{0}", shipData.m_hpPoint);
 
 
-        // Widened to long before comparing with the fixed costs.
-        long currentPoint = (long)PlayerData.inst().m_upgradePoint;
+        long currentPoint = PlayerData.inst().m_upgradePoint;
         int upPointHorzAccel = 0;
         int upPointHorzSpeed = 0;
         int upPointHp = 0;

@@ -27,16 +27,13 @@ public class TopCanvas : MonoBehaviour {
 	/// </summary>
 	public void SetUpgradePointText(int _upgradepoint) {
 		if (m_txtUpgradePoint) { 
-			int iupgradepoint = _upgradepoint;
-			
-			m_txtUpgradePoint.text = string.Format("{0:n0}p", iupgradepoint);
+			m_txtUpgradePoint.text = string.Format("{0:n0}p", _upgradepoint);
 		}	
 	}
 
 	public void SetBestScoreText(int _bestscore) {
 		if (m_txtBestScore) { 	
-			var score = _bestscore;
-			m_txtBestScore.text = string.Format("{0}", score);
+			m_txtBestScore.text = string.Format("{0}", _bestscore);
 		}
 	}
 }

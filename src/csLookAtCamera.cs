@@ -16,8 +16,6 @@ public class csLookAtCamera : MonoBehaviour {
 
 	void LookAtCamera() { 
 		Transform trCam = Camera.main.transform;
-		Vector3 pos = trCam.position;
-		Vector3 ro = trCam.rotation.eulerAngles;
 		m_tr.LookAt(trCam);
 		// Overwrites the LookAt result with the camera's local rotation, so the object matches the
 		// camera's orientation.

@@ -45,8 +45,7 @@ public class csTextFlicker : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-		float pDeltaTime = Time.deltaTime;
-		m_timer += pDeltaTime;
+		m_timer += Time.deltaTime;
 
 		// With m_fadeTime 0.5 at 60 fps, rate reaches 1 after about 30 frames, then the direction
 		// flips, giving one full blink per second.

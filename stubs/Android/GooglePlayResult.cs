@@ -16,11 +16,6 @@ public class GooglePlayResult
         m_response = response;
     }
 
-    public GP_GamesStatusCodes Response
-    {
-        get { return m_response; }
-    }
-
     public GP_GamesStatusCodes response
     {
         get { return m_response; }

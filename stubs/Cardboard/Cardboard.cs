@@ -28,9 +28,7 @@ public class CardboardHead : MonoBehaviour
 {
     static CardboardHead s_inst;
 
-    // Head rotation in degrees.
-    public float m_rotX;
-    public float m_rotY;
+    // Head roll in degrees.
     public float m_rotZ;
 
     public static CardboardHead inst()
